@@ -1,0 +1,46 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class Stats : MonoBehaviour {
+
+	public GameObject colliderLvl;
+    public GameObject matterAlltime;
+    public GameObject matterThisRun;
+    public GameObject antimatterAlltime;
+    public GameObject tapsAlltime;
+
+    public GameObject tapCrit;
+    public GameObject tapCritProd;
+    public GameObject colCrit;
+    public GameObject colCritProd;
+    public GameObject timeCrit;
+    public GameObject timeCritProd;
+		
+	void Awake () {
+	}
+
+	/// <summary>
+	/// Each line sums one artifact and one upgrade: artifacts 13 to 18 pair with upgrades 3 to 8.
+	/// The production lines add a base of 200, so with both effects at 0 they read 200%.
+	/// </summary>
+	public void statsBt () {
+		transform.GetComponent<Animator> ().SetBool("showPanel", true);
+
+        colliderLvl.GetComponent<Text>().text = "Sum of collider level: " + Controller.GetScore();
+        matterAlltime.GetComponent<Text>().text = "Matter collected all time: " + Converter.Convert(Player.matterAlltime);
+        matterThisRun.GetComponent<Text>().text = "Matter collected this run: " + Converter.Convert(Player.matterThisRun);
+        antimatterAlltime.GetComponent<Text>().text = "Antimatter collected all time: " + Converter.Convert(Player.antimatterAlltime);
+        tapsAlltime.GetComponent<Text>().text = "Taps done all time: " + Converter.Convert(Player.tapsDoneEver);
+
+        tapCrit.GetComponent<Text>().text = "Chance for mighty taps: " + Converter.Convert(Controller.artifacts[13].effect + Controller.upgrades[3].effect) + "%";
+        tapCritProd.GetComponent<Text>().text = "Matter from mighty taps: " + Converter.Convert(Controller.artifacts[14].effect + Controller.upgrades[4].effect + 200) + "%";
+        colCrit.GetComponent<Text>().text = "Chance for mighty collisions: " + Converter.Convert(Controller.artifacts[15].effect + Controller.upgrades[5].effect) + "%";
+        colCritProd.GetComponent<Text>().text = "Matter from mighty collisions: " + Converter.Convert(Controller.artifacts[16].effect + Controller.upgrades[6].effect + 200) + "%";
+        timeCrit.GetComponent<Text>().text = "Chance for rapid collisions: " + Converter.Convert(Controller.artifacts[17].effect + Controller.upgrades[7].effect) + "%";
+        timeCritProd.GetComponent<Text>().text = "Speed of rapid collisions: " + Converter.Convert(Controller.artifacts[18].effect + Controller.upgrades[8].effect + 200) + "%";
+    }
+
+	public void Close() {
+		transform.GetComponent<Animator> ().SetBool("showPanel", false);
+	}
+}

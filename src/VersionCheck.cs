@@ -1,0 +1,35 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// Version check. But not with current version, with the minimal required version.
+/// </summary>
+public class VersionCheck : MonoBehaviour{
+	public static string appVer = string.Empty;
+
+	public static bool outdated = false;
+
+	// Use this for initialization
+	IEnumerator Start () {
+		WWW www = new WWW ("http://updates.example/idleuniverse/minVersionGoogle.php");
+		yield return www;
+
+		// On a request error, outdated stays false.
+		if (!string.IsNullOrEmpty (www.error)) {
+			Mail.mail ("DB Error", www.error);
+		} else {
+			string minVer = www.text;
+
+			string[] grid = minVer.Split (char.Parse ("."));
+
+			string[] thisVer = Application.version.Split (char.Parse ("."));
+
+			// Only the second dot-separated part is compared: 1.4.0 against a minimum of 1.5.2
+			// compares 4 < 5.
+			if (int.Parse (thisVer [1]) < int.Parse (grid [1])) {
+				outdated = true;
+				appVer = thisVer [1];
+			}
+		}
+	} //IEnumerator Start()
+} //class VersionCheck
