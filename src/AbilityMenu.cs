@@ -33,7 +33,7 @@ public class AbilityMenu : MonoBehaviour {
 		}
         darkmatterLb.GetComponent<Text>().text = Converter.Convert(Player.darkmatter);
         autoTap.GetComponent<Button>().interactable = Player.darkmatter >= (autotapping + 1) * AUTOTAPCOST ? true : false;
-		matter.GetComponentInChildren<LocalizationParamsManager> ().SetParameterValue ("MATTER", Converter.Convert((IngameMenu.totalPerSec * 50) + TapBuilding.getProd()*300),true);
+		matter.GetComponentInChildren<LocalizationParamsManager> ().SetParameterValue ("MATTER", Converter.Convert((IngameMenu.totalPerSec * 60) + TapBuilding.getProd()*300),true);
         harderCollision.transform.Find("Time").GetComponent<Text>().text = getTime(doubleProdTimer);
         fasterCollision.transform.Find("Time").GetComponent<Text>().text = getTime(doubleSpeedTimer);
         betterTap.transform.Find("Time").GetComponent<Text>().text = getTime(doubleTapTimer);

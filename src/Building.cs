@@ -1,5 +1,4 @@
 using UnityEngine;
-using XmlItem;
 using System.Xml; 	//Allows us to use Xml
 using System.Xml.Serialization; //Allows us to use Xml serialization
 using System;
@@ -233,7 +232,7 @@ public class Building
 		this.add = this.getProdThisTime()*times;
 		// Floating text is skipped in the batched fast mode to avoid spawning text constantly.
 		if(this.cd > 0.5f*IdleReward.GetBoost()){
-			if(MenuControl.s.curState == C.MenuStates.Ingame || MenuControl.s.curState == C.MenuStates.Upgrades){
+			if(MenuControl.s.curState == C.MenuStates.Buildings || MenuControl.s.curState == C.MenuStates.Upgrades){
                 x = (UnityEngine.Random.value - 0.5f) * 400;
                 y = 620 + ((UnityEngine.Random.value - 0.5f) * 360);
                 fontSize = this.isMighty ? 64 : 42;
@@ -327,7 +326,7 @@ public class Building
 		// doubling.
 		this.cd = this.origCD *  (1f + 0.5f * (float)this.upgrades)/(1 + (Controller.upgrades[1].effect + Controller.artifacts[3].effect)/100) / AbilityMenu.getSpeedBoost();
 		if (this.isRapid) {
-			this.cd = this.cd / (2 + (Controller.upgrades[8].effect + Controller.artifacts[8].effect)/100d);
+			this.cd = this.cd / (2 + (Controller.upgrades[8].effect + Controller.artifacts[18].effect)/100d);
 		}
 		// Scale the remaining time proportionally so progress on the bar is kept, and clamp it so
 		// it never exceeds the new cd.

@@ -24,6 +24,7 @@ public class GoogleAds : MonoBehaviour {
         rewardBasedVideo.OnAdLoaded += AdLoaded;
         rewardBasedVideo.OnAdFailedToLoad += AdFailedToLoad;
         rewardBasedVideo.OnAdOpening += AdOpening;
+        rewardBasedVideo.OnAdStarted += HandleRewardBasedVideoStarted;
         rewardBasedVideo.OnAdRewarded += AdRewarded;
         rewardBasedVideo.OnAdClosed += AdClosed;
         rewardBasedVideo.OnAdLeavingApplication += AdLeavingApplication;
@@ -75,9 +76,6 @@ public class GoogleAds : MonoBehaviour {
         adReady = false;
         RequestRewardBasedVideo();
     }
-    /// <summary>
-    /// No event is subscribed to this handler in Start, so it never runs from the ad client.
-    /// </summary>
     public void HandleRewardBasedVideoStarted(object sender, EventArgs args) {
         Mail.mail("Ad started to run", "(Video) ad started");
     }

@@ -226,9 +226,8 @@ public class IngameMenu : MonoBehaviour
         if (UnityEngine.Random.Range(0, (int)(3600 / (1 + Controller.artifacts[12].effect / 100))) == 0)
             Controller.ChangeDarkMatter(1);
         Controller.addMatter(val);
-        // Only the last tap of a tick stays in the buffer, since a second tap that tick overwrites
-        // the slot.
-        tapgainArray[Controller.timer % 50] = val;
+        // Every tap of a tick adds to that tick's slot.
+        tapgainArray[Controller.timer % 50] += val;
     }
 
     /// <summary>

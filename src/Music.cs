@@ -158,6 +158,7 @@ public class Music : MonoBehaviour
     public void changeMusicVolume()
     {
         float slider = GameObject.Find("MusicBt").GetComponentInChildren<Slider>().value;
+        musicVolume = slider;
         GameObject.Find("Music").GetComponents<AudioSource>()[0].volume = slider;
         if (slider == 0)
         {

@@ -71,7 +71,7 @@ public class PlayAd : MonoBehaviour
             // Example: 10 per second and a tap production of 2 give 10*60 + 2*300 = 1200 matter.
             Controller.addMatter(IngameMenu.totalPerSec * 60 + TapBuilding.getProd() * 300);
         }
-        else if (offer == Offer.Antimatter)
+        else if (offer == Offer.TwiceAM)
         {
             // Passing true makes prestige multiply by 2 + doubleAntimatter instead of 1 +
             // doubleAntimatter.

@@ -72,15 +72,14 @@ public class PrestigeMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Example with theoGet 20, adder effect 50 and doubleAntimatter 1: 20*2 + 20*1.5 = 70
-    /// antimatter, or 20*3 + 30 = 90 when doubled.
+    /// Example with theoGet 20, adder effect 50 and doubleAntimatter 1: 20*2 + 20*0.5 = 50
+    /// antimatter, or 20*3 + 10 = 70 when doubled.
     /// </summary>
     public static void prestige(bool doubled)
     {
         double tmp = theoGet;
-        // This term is added on top of the multiplied amount, so it contributes theoGet even when
-        // the artifact effect is 0.
-        double extraFromArtifact = tmp * (1 + Controller.artifacts[(int)Artifacts.AntimatterAdder].effect / 100);
+        // This term is added on top of the multiplied amount; it is 0 while the artifact effect is 0.
+        double extraFromArtifact = tmp * Controller.artifacts[A.Anti].effect / 100;
         if (doubled)
         {
             tmp *= 2 + Player.doubleAntimatter;
@@ -94,7 +93,7 @@ public class PrestigeMenu : MonoBehaviour
 
         Controller.ChangeAntimatter(tmp);
         // Set before resetGame so the value is included in the save that follows.
-        IdleReward.away = (int)Controller.artifacts[(int)Artifacts.EasyOfflineIncome].effect * 60;
+        IdleReward.away = (int)Controller.artifacts[A.Chrono].effect * 60;
         resetGame();
 
         // Saved at once so the reset run and the gained antimatter are stored together.
@@ -105,7 +104,7 @@ public class PrestigeMenu : MonoBehaviour
     {
         GoogleAds.s.TryToShowVideo();
         // A new run starts with the MatterStarter effect as its matter instead of zero.
-        Player.matter = Controller.artifacts[(int)Artifacts.MatterStarter].effect;
+        Player.matter = Controller.artifacts[A.Recov].effect;
         Controller.highestBought = -1;
         for (int i = 0; i < 31; i++)
         {
@@ -123,7 +122,7 @@ public class PrestigeMenu : MonoBehaviour
             Controller.upgrades[i].reset();
         }
         // The artifact effect is truncated to a whole number of extra points.
-        Player.upgradePoints = 1 + (int)Controller.artifacts[(int)Artifacts.StartInAntiworld].effect;
+        Player.upgradePoints = 1 + (int)Controller.artifacts[A.Preserv].effect;
         GameObject.Find("UpgradePoints").GetComponent<Text>().text = "Upgrades: " + Player.upgradePoints;
         IngameMenu.s.resetChoiceTxts();
         IngameMenu.upgrading = false;

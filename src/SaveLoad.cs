@@ -27,7 +27,7 @@ public class SaveLoad : MonoBehaviour
 
     public static string GetSaveFilePath()
     {
-        string saveFileLocation = PlayerPrefs.GetString(fileName);
+        string saveFileLocation = PlayerPrefs.GetString("SaveLoc");
         if (string.IsNullOrEmpty(saveFileLocation))
         {
             saveFileLocation = Application.persistentDataPath + fileName;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XmlItem;
 using System.Xml; 	//Allows us to use Xml
 using System.Xml.Serialization; //Allows us to use Xml serialization
 using UnityEngine.UI;
