@@ -1,0 +1,168 @@
+// The player host: stands in for the Unity player, which loads the game's scenes, runs the player
+// loop and turns a player's taps into button events. It loads "Splash" as a launch does, then reads
+// one command a line from standard input until the input ends or the game quits:
+//   wait SECONDS        run the player loop for that much game time
+//   TYPE.METHOD [ARG]   call a method of the scene's TYPE component, as a button wired in the scene does
+//   click PATH          tap the Button at PATH (names joined by '/', a number picks a child by index)
+//   set PATH VALUE      type into the InputField, drag the Slider, else set the Text at PATH
+//   key NAME            press that KeyCode for the next frame
+//   print [PATH]        print the texts at and under PATH (everything when no PATH)
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main()
+    {
+        Engine.sceneLoader = Scenes.Load;
+        Engine.LoadScene("Splash");
+        string line;
+        while (!Engine.quit && (line = Console.ReadLine()) != null)
+            Run(line);
+    }
+
+    public static void Run(string line)
+    {
+        var words = line.Trim().Split(' ', 2);
+        string rest = words.Length > 1 ? words[1].Trim() : null;
+        switch (words[0])
+        {
+            case "":
+                break;
+            case "wait":
+                Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture));
+                break;
+            case "key":
+                if (Enum.TryParse(rest, true, out KeyCode key))
+                    Engine.PressKey(key);
+                else
+                    Console.WriteLine("Unknown key " + rest);
+                break;
+            case "print":
+                if (rest is null)
+                    Engine.Roots.ForEach(go => Print(go, Segment(go)));
+                else if (Resolve(rest) is GameObject target)
+                    Print(target, rest);
+                break;
+            case "click":
+                if (Resolve(rest)?.GetComponents<Button>().FirstOrDefault() is Button button)
+                {
+                    if (button.interactable && button.gameObject.activeInHierarchy)
+                        button.onClick.Invoke();
+                }
+                else
+                    Console.WriteLine("No button at " + rest);
+                break;
+            case "set":
+                var pathAndValue = (rest ?? string.Empty).Split(' ', 2);
+                if (Resolve(pathAndValue[0]) is GameObject field)
+                    Set(field, pathAndValue.Length > 1 ? pathAndValue[1] : string.Empty);
+                break;
+            default:
+                Call(words[0], rest);
+                break;
+        }
+    }
+
+    /// <summary>The object at PATH, without making anything; null (and a line saying so) when there is none.</summary>
+    public static GameObject Resolve(string path)
+    {
+        var parts = (path ?? string.Empty).Split('/');
+        var go = Engine.Find(parts[0]);
+        foreach (var part in parts.Skip(1))
+        {
+            if (go is null)
+                break;
+            var t = go.transform;
+            var children = Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).gameObject).ToList();
+            go = int.TryParse(part, out int index) ? children.ElementAtOrDefault(index) : children.FirstOrDefault(c => c.name == part);
+        }
+        if (go is null)
+            Console.WriteLine("Nothing at " + path);
+        return go;
+    }
+
+    static void Set(GameObject go, string value)
+    {
+        var slider = go.GetComponents<Slider>().FirstOrDefault();
+        var text = go.GetComponents<Text>().FirstOrDefault();
+        var input = go.GetComponents<InputField>().FirstOrDefault();
+        if (input != null || (slider is null && text is null))
+            (input ?? go.AddComponent<InputField>()).text = value;
+        else if (slider != null)
+            slider.value = float.Parse(value, CultureInfo.InvariantCulture);
+        else
+            text.text = value;
+    }
+
+    static void Print(GameObject go, string path)
+    {
+        if (!go.activeInHierarchy)
+            return;
+        var texts = go.GetComponents<Text>().Select(t => t.text)
+            .Concat(go.GetComponents<TextMeshProUGUI>().Select(t => t.text))
+            .Concat(go.GetComponents<InputField>().Select(f => f.text)).ToList();
+        bool off = go.GetComponents<Button>().Any(b => !b.interactable);
+        if (texts.Count > 0 || off)
+            Console.WriteLine(path + ": " + string.Join(" | ", texts).Replace("\n", "\\n") + (off ? " (off)" : string.Empty));
+        for (int i = 0; i < go.transform.childCount; i++)
+        {
+            var child = go.transform.GetChild(i).gameObject;
+            Print(child, path + "/" + Segment(child));
+        }
+    }
+
+    /// <summary>A child's name, or its index where a sibling has the same name.</summary>
+    static string Segment(GameObject go)
+    {
+        var parent = go.transform.parent;
+        if (parent is null)
+            return go.name;
+        var siblings = Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).gameObject).ToList();
+        return siblings.Count(s => s.name == go.name) > 1 ? siblings.IndexOf(go).ToString() : go.name;
+    }
+
+    static void Call(string command, string arg)
+    {
+        var names = command.Split('.');
+        var type = names.Length == 2 ? typeof(Controller).Assembly.GetType(names[0]) : null;
+        if (type is null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+        {
+            Console.WriteLine("Unknown command " + command);
+            return;
+        }
+        var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == (arg is null ? 0 : 1));
+        var component = Engine.Roots.SelectMany(All).SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(type.IsInstanceOfType);
+        if (method is null || component is null)
+        {
+            Console.WriteLine("Unknown method or no " + names[0] + " in the scene: " + command);
+            return;
+        }
+        object[] args = arg is null ? null : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+        if (method.Name.StartsWith("OnApplication"))
+        {
+            Engine.SendMessage(method.Name, args[0]);
+            return;
+        }
+        try
+        {
+            method.Invoke(component, args);
+        }
+        catch (TargetInvocationException e)
+        {
+            Debug.LogException(e.InnerException);
+        }
+    }
+
+    static object Convert(string arg, Type type) =>
+        type.IsEnum ? Enum.Parse(type, arg, true) : System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+
+    static System.Collections.Generic.IEnumerable<GameObject> All(GameObject go) =>
+        new[] { go }.Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => All(go.transform.GetChild(i).gameObject)));
+}
