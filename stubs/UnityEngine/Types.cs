@@ -152,7 +152,7 @@ namespace UnityEngine
         public void AddField(string fieldName, int i) => fields[fieldName] = i.ToString();
     }
 
-    /// <summary>A web request; no network is reached, so it ends with an error as an unreachable host does.</summary>
+    /// <summary>A web request, answered in process by the game-server stand-in; a page it doesn't serve ends with an error.</summary>
     public class WWW : YieldInstruction
     {
         public WWW(string url) : this(url, null) { }
@@ -160,7 +160,10 @@ namespace UnityEngine
         public WWW(string url, WWWForm form)
         {
             this.url = url;
-            error = "Cannot resolve destination host";
+            text = GameServer.Answer(url, form?.fields, out var image);
+            texture = image;
+            if (text is null)
+                (text, error) = (string.Empty, "Cannot resolve destination host");
         }
 
         public string url { get; }
