@@ -4,7 +4,7 @@
 //   wait SECONDS        run the player loop for that much game time
 //   TYPE.METHOD [ARG]   call a method of the scene's TYPE component, as a button wired in the scene does
 //   click PATH          tap the Button at PATH (names joined by '/', a number picks a child by index)
-//   set PATH VALUE      type into the InputField, drag the Slider, else set the Text at PATH
+//   set PATH VALUE      type into the InputField, drag the Slider, else set the Text at PATH (by name)
 //   key NAME            press that KeyCode for the next frame
 //   print [PATH]        print the texts at and under PATH (everything when no PATH)
 using System;
@@ -50,18 +50,19 @@ public static class Program
                     Print(target, rest);
                 break;
             case "click":
-                if (Resolve(rest)?.GetComponents<Button>().FirstOrDefault() is Button button)
-                {
-                    if (button.interactable && button.gameObject.activeInHierarchy)
-                        button.onClick.Invoke();
-                }
-                else
+                var clicked = Resolve(rest);
+                var button = clicked?.GetComponents<Button>().FirstOrDefault();
+                if (button != null && button.interactable && clicked.activeInHierarchy)
+                    button.onClick.Invoke();
+                else if (clicked != null && button is null)
                     Console.WriteLine("No button at " + rest);
                 break;
             case "set":
+                // A field the scene holds is there before the code first looks it up, so it is made when missing.
                 var pathAndValue = (rest ?? string.Empty).Split(' ', 2);
-                if (Resolve(pathAndValue[0]) is GameObject field)
-                    Set(field, pathAndValue.Length > 1 ? pathAndValue[1] : string.Empty);
+                var names = pathAndValue[0].Split('/', 2);
+                var field = GameObject.Find(names[0]);
+                Set(names.Length > 1 ? field.transform.Find(names[1]).gameObject : field, pathAndValue.Length > 1 ? pathAndValue[1] : string.Empty);
                 break;
             default:
                 Call(words[0], rest);
