@@ -3,6 +3,7 @@
 // one command a line from standard input until the input ends or the game quits:
 //   wait SECONDS        run the player loop for that much game time
 //   TYPE.METHOD [ARG]   call a method of the scene's TYPE component, as a button wired in the scene does
+//                       (a static one too; a returned text is printed)
 //   click PATH          tap the Button at PATH (names joined by '/', a number picks a child by index)
 //   set PATH VALUE      type into the InputField, drag the Slider, else set the Text at PATH (by name)
 //   key NAME            press that KeyCode for the next frame
@@ -137,10 +138,10 @@ public static class Program
             Console.WriteLine("Unknown command " + command);
             return;
         }
-        var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+        var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == (arg is null ? 0 : 1));
         var component = Engine.Roots.SelectMany(All).SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(type.IsInstanceOfType);
-        if (method is null || component is null)
+        if (method is null || (component is null && !method.IsStatic))
         {
             Console.WriteLine("Unknown method or no " + names[0] + " in the scene: " + command);
             return;
@@ -153,7 +154,8 @@ public static class Program
         }
         try
         {
-            method.Invoke(component, args);
+            if (method.Invoke(component, args) is string shown)
+                Console.WriteLine(shown);
         }
         catch (TargetInvocationException e)
         {

@@ -360,6 +360,7 @@ namespace UnityEngine
                 Call(b, "FixedUpdate");
             foreach (var b in live.Where(b => b.started && Active(b)))
                 Call(b, "Update");
+            coroutines.RemoveAll(c => c.owner.IsDestroyed);
             foreach (var c in coroutines.ToList().Where(c => c.Ready && Active(c.owner)))
                 c.Step();
             foreach (var d in doomed.Where(d => d.due <= time + 1e-6).ToList())
