@@ -146,11 +146,6 @@ namespace UnityEngine.Purchasing
             list = products;
         }
 
-        public Product[] all
-        {
-            get { return list.ToArray(); }
-        }
-
         // null when no product has this id.
         public Product WithID(string id)
         {
