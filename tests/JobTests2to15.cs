@@ -47,7 +47,8 @@ public class JobTests2to15
         Assert.Equal(1000 - cost, Player.matter, 6);
         Assert.Equal("Upgrades: 2", World.Get<Text>("UpgradePoints").text);
         Assert.True(Program.Resolve("Buildings/1").activeSelf);
-        Assert.Equal("Buy 10", World.Get<Text>("Buildings/0/Cost/Info").text);
+        Assert.Equal("Buy 10", World.Get<Text>("Buildings/1/Cost/Info").text);
+        Assert.Equal(Converter.Convert(Controller.buildings[1].calcCost()), World.Get<Text>("Buildings/1/Cost").text);
     }
 
     [Fact]

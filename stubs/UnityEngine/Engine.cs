@@ -83,8 +83,13 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>The object's T, else the first in its children depth first, else a T added here.</summary>
-        public T GetComponentInChildren<T>() => (T)(object)(InChildren(typeof(T)) ?? AddComponent(typeof(T)));
+        /// <summary>
+        /// The object's T, else the first in its children depth first, else a T added here. A text or
+        /// image is the object's own label (made when missing), so a child's label made first, such as
+        /// a cost button's "Buy 10" Info, is not taken for it.
+        /// </summary>
+        public T GetComponentInChildren<T>() => (T)(object)(typeof(UI.Graphic).IsAssignableFrom(typeof(T)) ? GetComponent(typeof(T))
+            : InChildren(typeof(T)) ?? AddComponent(typeof(T)));
 
         internal Component InChildren(Type type)
         {
