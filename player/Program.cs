@@ -24,7 +24,16 @@ public static class Program
         Engine.LoadScene("Splash");
         string line;
         while (!Engine.quit && (line = Console.ReadLine()) != null)
-            Run(line);
+        {
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e) when (e is FormatException || e is ArgumentNullException)
+            {
+                Console.WriteLine("Not understood: " + line + " (" + e.Message + ")");
+            }
+        }
     }
 
     public static void Run(string line)
