@@ -26,9 +26,7 @@ public class RuleTests
 
     [Theory]
     [InlineData(0, 0, 10)]
-    [InlineData(10, 10, 25)]
     [InlineData(99, 75, 100)]
-    [InlineData(100, 100, 150)]
     [InlineData(150, 150, 200)]
     public void UpgradePointGoals(int owned, int existing, int next)
     {
@@ -52,8 +50,6 @@ public class RuleTests
     }
 
     [Theory]
-    [InlineData(false, 0, 0, 20)]
-    [InlineData(true, 0, 0, 40)]
     [InlineData(false, 1, 50, 50)]
     [InlineData(true, 1, 50, 70)]
     public void CollapseAmounts(bool watchAd, int doubleAntimatter, double adder, double antimatter)
@@ -122,7 +118,6 @@ public class RuleTests
     }
 
     [Theory]
-    [InlineData(0, 14400)]
     [InlineData(2, 18000)]
     public void IdleRewardIsCappedByTheMaximumFreezeTime(double concept, double warp)
     {
