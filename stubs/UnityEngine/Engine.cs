@@ -143,10 +143,7 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
@@ -167,7 +164,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = new Vector3(1f, 1f, 1f);
 
-        public Transform parent { get => parentT; set => SetParent(value); }
+        public Transform parent => parentT;
 
         public Vector3 position
         {
@@ -276,9 +273,6 @@ namespace UnityEngine
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitFor;
         int yieldedFrame;
-        bool done;
-
-        internal override bool KeepWaiting => !done;
 
         internal bool Ready => Engine.frame > yieldedFrame && !(waitFor is YieldInstruction y && y.KeepWaiting);
 
@@ -305,7 +299,6 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
-            done = true;
             Engine.coroutines.Remove(this);
         }
     }
@@ -417,7 +410,7 @@ namespace UnityEngine
             return null;
         }
 
-        static bool Active(MonoBehaviour b) => !b.IsDestroyed && b.enabled && b.gameObject.activeInHierarchy;
+        static bool Active(MonoBehaviour b) => !b.IsDestroyed && b.gameObject.activeInHierarchy;
 
         /// <summary>Fills the null public object fields of a new component as the inspector would, then wakes it.</summary>
         internal static void Added(MonoBehaviour b, bool wire)

@@ -103,8 +103,6 @@ namespace UnityEngine
         public void Play() => isPlaying = true;
 
         public void PlayOneShot(AudioClip oneShot) => isPlaying = true;
-
-        public void Stop() => isPlaying = false;
     }
 
     public class ParticleSystem : Component
