@@ -8,13 +8,7 @@ namespace I2.Loc
 {
     public static class LocalizationManager
     {
-        private static string currentLanguage = "English";
-
-        public static string CurrentLanguage
-        {
-            get { return currentLanguage ?? "English"; }
-            set { currentLanguage = value; }
-        }
+        public static string CurrentLanguage = "English";
     }
 
     public static class ScriptLocalization
@@ -26,7 +20,7 @@ namespace I2.Loc
         // The term's text in the current language; an unknown term returns the term itself.
         public static string Get(string term)
         {
-            if (terms == null || languages == null)
+            if (terms == null)
             {
                 Load();
             }

@@ -31,10 +31,6 @@ namespace Assets.SimpleAndroidNotifications
                 LargeIcon = "app_icon",
                 ExecuteMode = NotificationExecuteMode.Inexact
             };
-            if (pending == null)
-            {
-                pending = new List<NotificationParams>();
-            }
             pending.Add(notification);
             Debug.Log("Notification " + notification.Id + " in " + delay + ": " + title + " - " + message);
             return notification.Id;
@@ -42,10 +38,6 @@ namespace Assets.SimpleAndroidNotifications
 
         public static void CancelAll()
         {
-            if (pending == null)
-            {
-                pending = new List<NotificationParams>();
-            }
             pending.Clear();
         }
     }
