@@ -9,6 +9,7 @@
 //   key NAME            press that KeyCode for the next frame
 //   print [PATH]        print the texts at and under PATH (everything when no PATH)
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -89,8 +90,7 @@ public static class Program
         {
             if (go is null)
                 break;
-            var t = go.transform;
-            var children = Enumerable.Range(0, t.childCount).Select(i => t.GetChild(i).gameObject).ToList();
+            var children = Children(go);
             go = int.TryParse(part, out int index) ? children.ElementAtOrDefault(index) : children.FirstOrDefault(c => c.name == part);
         }
         if (go is null)
@@ -121,11 +121,8 @@ public static class Program
         bool off = go.GetComponents<Button>().Any(b => !b.interactable);
         if (texts.Count > 0 || off)
             Console.WriteLine(path + ": " + string.Join(" | ", texts).Replace("\n", "\\n") + (off ? " (off)" : string.Empty));
-        for (int i = 0; i < go.transform.childCount; i++)
-        {
-            var child = go.transform.GetChild(i).gameObject;
+        foreach (var child in Children(go))
             Print(child, path + "/" + Segment(child));
-        }
     }
 
     /// <summary>A child's name, or its index where a sibling has the same name.</summary>
@@ -134,7 +131,7 @@ public static class Program
         var parent = go.transform.parent;
         if (parent is null)
             return go.name;
-        var siblings = Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).gameObject).ToList();
+        var siblings = Children(parent.gameObject);
         return siblings.Count(s => s.name == go.name) > 1 ? siblings.IndexOf(go).ToString() : go.name;
     }
 
@@ -175,6 +172,8 @@ public static class Program
     static object Convert(string arg, Type type) =>
         type.IsEnum ? Enum.Parse(type, arg, true) : System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
 
-    static System.Collections.Generic.IEnumerable<GameObject> All(GameObject go) =>
-        new[] { go }.Concat(Enumerable.Range(0, go.transform.childCount).SelectMany(i => All(go.transform.GetChild(i).gameObject)));
+    static List<GameObject> Children(GameObject go) =>
+        Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject).ToList();
+
+    static IEnumerable<GameObject> All(GameObject go) => new[] { go }.Concat(Children(go).SelectMany(All));
 }
