@@ -184,7 +184,7 @@ public class Building
 					if(this.speedyTimer == 0){
 						this.fillAreaTF.sizeDelta = new Vector2(1050f, 36f);
 					}
-					this.speedyTimer += ((AbilityMenu.doubleSpeedTimer > 0) ? 2 * Time.deltaTime : Time.deltaTime) * IdleReward.GetBoost();
+					this.speedyTimer += Time.deltaTime * IdleReward.GetBoost();
 					if(this.speedyTimer > 1){
 						this.speedyTimer = 0;
 						produce(1/this.cd);
@@ -219,8 +219,8 @@ public class Building
 			this.imageTF.localScale = new Vector3(1f,1f,1f);
 		}
 		
-		// The double-speed ability halves real time per cycle; the idle boost scales it further.
-		this.curCD -= ((AbilityMenu.doubleSpeedTimer > 0) ? 2 * Time.deltaTime : Time.deltaTime) * IdleReward.GetBoost();
+		// The idle boost scales real time per cycle; the double-speed ability is already in cd.
+		this.curCD -= Time.deltaTime * IdleReward.GetBoost();
 		this.fillAreaTF.sizeDelta = new Vector2((float)((this.cd - this.curCD) / this.cd) * 1050f, 36f);
 	}
 
@@ -383,8 +383,8 @@ public class Building
 	{
 		this.recalcTime();
 		this.nameGO.GetComponent<Text>().text = this.name + ":  " + this.owned;
-		// Uses owned+1 to avoid dividing by zero on unowned buildings.
-		this.prodGO.GetComponent<Text>().text = "Production: " + Converter.Convert(this.getProdThisTime() / (this.owned + 1.0f));
+		// Divides by 1 for an unowned tier, to avoid dividing by zero.
+		this.prodGO.GetComponent<Text>().text = "Production: " + Converter.Convert(this.getProdThisTime() / Math.Max(this.owned, 1));
 		this.time.GetComponent<Text>().text = "Time: " + this.getTime(this.cd);
 		double prod = this.getProdThisTime();
 		this.sliderText.text = Converter.Convert(prod); 

@@ -7,7 +7,7 @@ public class MeasurePerf : MonoBehaviour {
     static double startTime;
     /// <summary>
     /// Adds the current time in milliseconds on each call and prints the total less the first time
-    /// after 100 further calls.
+    /// after 100 further calls; the call after a report starts the next series.
     /// </summary>
     public static void Measure() {
         if (curRun == 0)
@@ -17,8 +17,10 @@ public class MeasurePerf : MonoBehaviour {
         }
         else {
             time += Time.time * 1000d;
-            if (curRun >= runs)
+            if (curRun >= runs) {
                 Finish();
+                return;
+            }
         }
         curRun++;
     }

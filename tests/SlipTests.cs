@@ -1,4 +1,6 @@
+using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Faults mended in src/, each shown by what it did wrong.</summary>
@@ -30,5 +32,36 @@ public class SlipTests
         World.Run("set MusicBt 0\nHomeMenu.MusicVolumeSlider\nHomeMenu.MusicBt");
         Assert.Equal(0.5f, Music.s.musicVolume);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("music"));
+    }
+
+    [Fact]
+    public void MeasureStartsASecondSeriesAfterItsReport()
+    {
+        World.Start();
+        World.Capture(() => Enumerable.Range(0, 101).ToList().ForEach(i => MeasurePerf.Measure()));
+        Engine.Run(1f);
+        string report = World.Capture(() => Enumerable.Range(0, 101).ToList().ForEach(i => MeasurePerf.Measure()));
+        Assert.Equal(100 * Time.time * 1000d, double.Parse(report), 1);
+    }
+
+    [Fact]
+    public void FasterCollisionsPayOnceACycleOfHalfTheTime()
+    {
+        World.Start();
+        (Player.matter, Player.darkmatter) = (10, 100);
+        World.Run("wait 0.1\nclick Buildings/0/Cost\nAbilityMenu.fasterCollisionsBtClick\nwait 2");
+        Assert.Equal("Time: 1s", World.Get<Text>("Buildings/0/Time").text);
+        double before = Player.matter;
+        Engine.Run(4f);
+        Assert.Equal(4 * 1.15, Player.matter - before, 6);
+    }
+
+    [Fact]
+    public void AColliderShowsWhatOneOfItProduces()
+    {
+        World.Start();
+        Player.matter = 10;
+        World.Run("wait 0.1\nclick Buildings/0/Cost");
+        Assert.Equal("Production: 1.15", World.Get<Text>("Buildings/0/Prod").text);
     }
 }

@@ -61,15 +61,21 @@ public static class World
         Engine.Frame();
     }
 
-    public static string Run(string commands)
+    public static string Run(string commands) => Capture(() =>
+    {
+        foreach (var line in commands.Split('\n'))
+            Program.Run(line);
+    });
+
+    /// <summary>What the action prints.</summary>
+    public static string Capture(Action action)
     {
         var output = new StringWriter();
         var stdout = Console.Out;
         Console.SetOut(output);
         try
         {
-            foreach (var line in commands.Split('\n'))
-                Program.Run(line);
+            action();
         }
         finally
         {
