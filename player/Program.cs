@@ -2,17 +2,20 @@
 // loop and turns a player's taps into button events. It loads "Splash" as a launch does, then reads
 // one command a line from standard input until the input ends or the game quits:
 //   wait SECONDS        run the player loop for that much game time
-//   TYPE.METHOD [ARG]   call a method of the scene's TYPE component, as a button wired in the scene does
-//                       (a static one too; a returned text is printed)
+//   TYPE.METHOD [ARG]   call a public method of the scene's TYPE component, as a button wired in the scene
+//                       does (ARG an int, a float, a bool or a word); a handler the scene wires to a
+//                       button taps that button
 //   click PATH          tap the Button at PATH (names joined by '/', a number picks a child by index)
 //   set PATH VALUE      type into the InputField, drag the Slider, else set the Text at PATH (by name)
 //   key NAME            press that KeyCode for the next frame
 //   print [PATH]        print the texts at and under PATH (everything when no PATH)
+//   look PATH           print what the object at PATH shows beside texts, in one line
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using I2.Loc;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -30,7 +33,7 @@ public static class Program
             {
                 Run(line);
             }
-            catch (Exception e) when (e is FormatException || e is ArgumentNullException)
+            catch (Exception e) when (e is FormatException || e is ArgumentNullException || e is InvalidCastException || e is OverflowException)
             {
                 Console.WriteLine("Not understood: " + line + " (" + e.Message + ")");
             }
@@ -60,12 +63,16 @@ public static class Program
                 else if (Resolve(rest) is GameObject target)
                     Print(target, rest);
                 break;
+            case "look":
+                if (Resolve(rest) is GameObject looked)
+                    Console.WriteLine(rest + ": " + Look(looked));
+                break;
             case "click":
                 var clicked = Resolve(rest);
                 var button = clicked?.GetComponents<Button>().FirstOrDefault();
-                if (button != null && button.interactable && clicked.activeInHierarchy)
-                    button.onClick.Invoke();
-                else if (clicked != null && button is null)
+                if (button != null)
+                    Tap(button);
+                else if (clicked != null)
                     Console.WriteLine("No button at " + rest);
                 break;
             case "set":
@@ -135,24 +142,46 @@ public static class Program
         return siblings.Count(s => s.name == go.name) > 1 ? siblings.IndexOf(go).ToString() : go.name;
     }
 
+    /// <summary>A handler the scene wires to a button taps the button; any other public method is called.</summary>
     static void Call(string command, string arg)
+    {
+        if (Scenes.wired.TryGetValue(arg is null ? command : command + " " + arg, out var button))
+            Tap(button);
+        else
+            Invoke(command, arg);
+    }
+
+    /// <summary>An inactive or locked button does nothing, as on a device.</summary>
+    static void Tap(Button button)
+    {
+        if (button.interactable && button.gameObject.activeInHierarchy)
+            button.onClick.Invoke();
+    }
+
+    /// <summary>
+    /// Calls what a scene can wire to a button: a public instance method with no argument or one of a
+    /// simple type. OnApplicationPause and OnApplicationFocus are sent to every component, as Unity does.
+    /// </summary>
+    public static void Invoke(string command, string arg)
     {
         var names = command.Split('.');
         var type = names.Length == 2 ? typeof(Controller).Assembly.GetType(names[0]) : null;
-        if (type is null || !typeof(MonoBehaviour).IsAssignableFrom(type))
+        var method = type is null || !typeof(MonoBehaviour).IsAssignableFrom(type) ? null
+            : type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == names[1]
+                && (m.IsPublic || m.Name.StartsWith("OnApplication"))
+                && (arg is null ? m.GetParameters().Length == 0 : m.GetParameters().Length == 1 && Simple.Contains(m.GetParameters()[0].ParameterType)));
+        var component = Engine.Roots.SelectMany(All).SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(c => type?.IsInstanceOfType(c) == true);
+        if (method is null)
         {
             Console.WriteLine("Unknown command " + command);
             return;
         }
-        var method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
-            .FirstOrDefault(m => m.Name == names[1] && m.GetParameters().Length == (arg is null ? 0 : 1));
-        var component = Engine.Roots.SelectMany(All).SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(type.IsInstanceOfType);
-        if (method is null || (component is null && !method.IsStatic))
+        if (component is null)
         {
-            Console.WriteLine("Unknown method or no " + names[0] + " in the scene: " + command);
+            Console.WriteLine("No " + names[0] + " in the scene");
             return;
         }
-        object[] args = arg is null ? null : new[] { Convert(arg, method.GetParameters()[0].ParameterType) };
+        object[] args = arg is null ? null : new[] { System.Convert.ChangeType(arg, method.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) };
         if (method.Name.StartsWith("OnApplication"))
         {
             Engine.SendMessage(method.Name, args[0]);
@@ -160,8 +189,7 @@ public static class Program
         }
         try
         {
-            if (method.Invoke(component, args) is string shown)
-                Console.WriteLine(shown);
+            method.Invoke(component, args);
         }
         catch (TargetInvocationException e)
         {
@@ -169,8 +197,24 @@ public static class Program
         }
     }
 
-    static object Convert(string arg, Type type) =>
-        type.IsEnum ? Enum.Parse(type, arg, true) : System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    static readonly Type[] Simple = { typeof(int), typeof(float), typeof(bool), typeof(string) };
+
+    /// <summary>What is present of: active, position, interactable, image, animator bools, alpha, sound and localization parameters.</summary>
+    static string Look(GameObject go)
+    {
+        var parts = new List<string> { go.activeInHierarchy ? "active" : "inactive", "at " + Format(go.transform.position.x, go.transform.position.y) };
+        parts.AddRange(go.GetComponents<Selectable>().Take(1).Select(s => s.interactable ? "interactable" : "not interactable"));
+        parts.AddRange(go.GetComponents<Image>().Select(i => "sprite " + (i.sprite?.name ?? "none") + " colour " + Format(i.color.r, i.color.g, i.color.b, i.color.a)));
+        parts.AddRange(go.GetComponents<Animator>().SelectMany(a => a.bools).Select(b => b.Key + " " + b.Value.ToString().ToLower()));
+        parts.AddRange(go.GetComponents<CanvasGroup>().Select(c => "alpha " + Format(c.alpha)));
+        parts.AddRange(go.GetComponents<AudioSource>().Select(a => "volume " + Format(a.volume) + " pitch " + Format(a.pitch) + (a.isPlaying ? " playing" : " stopped")));
+        parts.AddRange(go.GetComponents<LocalizationParamsManager>().SelectMany(l => l.parameters).Select(p => p.Key + " " + p.Value));
+        return string.Join(", ", parts);
+    }
+
+    static string Format(params float[] values) =>
+        values.Length == 1 ? values[0].ToString("0.##", CultureInfo.InvariantCulture)
+            : "(" + string.Join(", ", values.Select(v => v.ToString("0.##", CultureInfo.InvariantCulture))) + ")";
 
     static List<GameObject> Children(GameObject go) =>
         Enumerable.Range(0, go.transform.childCount).Select(i => go.transform.GetChild(i).gameObject).ToList();

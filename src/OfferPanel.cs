@@ -105,7 +105,7 @@ public class OfferPanel : MonoBehaviour
         s.GetComponent<Animator>().SetBool("active", true);
     }
 
-    private void denyOffer()
+    public void denyOffer()
     {
         GetComponent<Animator>().SetBool("active", false);
 
@@ -125,7 +125,7 @@ public class OfferPanel : MonoBehaviour
         }
     }
 
-    private void acceptOffer()
+    public void acceptOffer()
     {
         // The counter drops on every accept, whatever the offer; declining a rate prompt resets it
         // to 10, so it counts accepted offers since then.

@@ -28,6 +28,8 @@ public class JobTests16to30
         Assert.Equal("Rate app", World.Get<Text>("Accept").text);
         Assert.Contains("OpenURL market://details?id=com.example.app", World.Run("OfferPanel.acceptOffer"));
         Assert.Equal(10, Player.darkmatter);
+        PlayAd.adCooldown = 0;
+        Engine.Frame();
         UnityEngine.Random.InitState(1);
         World.Run("IngameMenu.gemBt");
         Assert.Equal("Show ad", World.Get<Text>("Accept").text);
@@ -69,6 +71,8 @@ public class JobTests16to30
         World.Run("HomeMenu.ChangeLangaugeBt");
         Assert.Equal("Produktion von Kollidern und Taps", World.Get<Text>("Upgrades/0/Txt").text);
         Assert.Empty(Engine.errors);
+        World.Restart();
+        Assert.Equal("Produktion von Kollidern und Taps", World.Get<Text>("Upgrades/0/Txt").text);
     }
 
     [Fact]
@@ -129,7 +133,11 @@ public class JobTests16to30
         Assert.StartsWith("This is matter.", Tutorial.s.text.GetComponent<Text>().text);
         var onInvisBt = new[] { 3, 6, 8, 10, 12, 14, 15, 16 };
         for (int step = 0; step < 17; step++)
+        {
             World.Run(onInvisBt.Contains(Tutorial.progress) ? "Tutorial.InvisBt" : "Tutorial.HalfTransparentBt");
+            if (Tutorial.progress == 4)
+                Assert.Equal(C.MenuStates.Upgrades, MenuControl.s.curState);
+        }
         Assert.Equal(17, Tutorial.progress);
         Assert.False(Active("HalfTransparent") || Active("SkipBt"));
         World.Run("IngameMenu.TutorialBtClick\nTutorial.HalfTransparentBt\nTutorial.SkipBt\nTutorialEntry.BtClick");
@@ -245,8 +253,8 @@ public class JobTests16to30
     public void Job29_MeasurePrintsTheSummedTimeAfter101Calls()
     {
         World.Start();
-        Assert.Equal(string.Empty, World.Run(string.Join("\n", Enumerable.Repeat("MeasurePerf.Measure", 100))));
-        Assert.Equal(100 * Time.time * 1000d, double.Parse(World.Run("MeasurePerf.Measure")), 3);
+        Assert.Equal(string.Empty, World.Capture(() => Enumerable.Range(0, 100).ToList().ForEach(i => MeasurePerf.Measure())));
+        Assert.Equal(100 * Time.time * 1000d, double.Parse(World.Capture(MeasurePerf.Measure)), 3);
     }
 
     [Fact]

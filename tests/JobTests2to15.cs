@@ -115,7 +115,7 @@ public class JobTests2to15
     {
         World.Start();
         Player.antimatter = 1000;
-        World.Run("PrestigeMenu.buyArtifactBt");
+        World.Run("MenuControl.prestigeBtClick\nwait 0.3\nPrestigeMenu.buyArtifactBt");
         var artifact = Controller.artifacts.Single(a => a.unlocked);
         World.Run($"click Artifacts/{artifact.id}/BuyBt");
         Assert.Equal(2, artifact.level);
@@ -132,14 +132,14 @@ public class JobTests2to15
     public void Job09_AscendingTurnsArtifactLevelsIntoUltimatumLevels()
     {
         World.Start();
-        foreach (var a in Controller.artifacts)
+        foreach (var a in Controller.artifacts.Skip(1))
         {
             a.unlock();
             a.level = 5;
         }
-        PrestigeMenu.ownedArtifacts = 21;
-        World.Run("UltimatumPanel.DecideBt");
-        Assert.Equal("with 105 Divine Knowledge", World.Get<Text>("Knowledge").text);
+        (PrestigeMenu.ownedArtifacts, Player.antimatter) = (20, 1e21);
+        World.Run("MenuControl.prestigeBtClick\nwait 0.3\nPrestigeMenu.buyArtifactBt\nUltimatumPanel.DecideBt");
+        Assert.Equal("with 101 Divine Knowledge", World.Get<Text>("Knowledge").text);
         World.Run("UltimatumPanel.AscendBt");
         Engine.Run(6f);
         Assert.Equal("ULTIMATUM LVL: 1", World.Get<Text>("Level").text);
@@ -157,7 +157,7 @@ public class JobTests2to15
         World.Run("MenuControl.abilityBtClick");
         Engine.Run(0.1f);
         double gain = IngameMenu.totalPerSec * 60 + TapBuilding.getProd() * 300;
-        Assert.Equal(Converter.Convert(gain), World.Get<LocalizationParamsManager>("Matter").GetParameterValue("MATTER"));
+        Assert.Contains("MATTER " + Converter.Convert(gain), World.Run("look Matter"));
         Assert.True(IngameMenu.totalPerSec > 0);
         World.Run("AbilityMenu.matterBt");
         Assert.Equal(gain, Player.matter, 6);
@@ -178,6 +178,7 @@ public class JobTests2to15
         Assert.Equal(ScriptLocalization.Get("RewardMsgRdy"), World.Get<Text>("DailyReward/Info").text);
         World.Run("DailyReward.claimBt");
         Engine.Run(0.1f);
+        World.Run("DailyReward.claimBt");
         Assert.Equal(10, Player.darkmatter);
         Assert.Equal(2, DailyReward.rewardDay);
         Assert.False(World.Get<Button>("DailyReward/ClaimBt").interactable);
@@ -192,7 +193,7 @@ public class JobTests2to15
         IdleReward.away = 0;
         IdleReward.time = DateTime.Now.AddHours(-2);
         World.Run("IdleReward.OnApplicationFocus true\nIdleReward.ToggleBt");
-        Assert.Equal("2", World.Get<LocalizationParamsManager>("Param").GetParameterValue("h"));
+        Assert.Contains(", h 2,", World.Run("look Param"));
         World.Run("IdleReward.rewardOkBt");
         Assert.Equal(3600, IdleReward.warpTime, 0);
         Engine.Run(5f);

@@ -113,6 +113,7 @@ namespace GoogleMobileAds.Api
         public void Show()
         {
             loaded = false;
+            UnityEngine.Debug.Log("GoogleMobileAds: showed rewarded video, finished");
             if (OnAdOpening != null)
             {
                 OnAdOpening(this, EventArgs.Empty);

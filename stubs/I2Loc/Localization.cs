@@ -8,7 +8,16 @@ namespace I2.Loc
 {
     public static class LocalizationManager
     {
-        public static string CurrentLanguage = "English";
+        // Kept in PlayerPrefs, so the game starts in the language last chosen.
+        public static string CurrentLanguage
+        {
+            get { return UnityEngine.PlayerPrefs.GetString("I2 Language", "English"); }
+            set
+            {
+                UnityEngine.PlayerPrefs.SetString("I2 Language", value);
+                UnityEngine.PlayerPrefs.Save();
+            }
+        }
     }
 
     public static class ScriptLocalization
@@ -72,19 +81,12 @@ namespace I2.Loc
 
     public class LocalizationParamsManager : UnityEngine.MonoBehaviour
     {
-        private Dictionary<string, string> parameters = new Dictionary<string, string>();
+        internal Dictionary<string, string> parameters = new Dictionary<string, string>();
 
         // The value is kept as given; localize is accepted for the plug-in's signature.
         public void SetParameterValue(string param, string value, bool localize = true)
         {
             parameters[param] = value;
-        }
-
-        // null when the parameter was never set.
-        public string GetParameterValue(string param)
-        {
-            string value;
-            return parameters.TryGetValue(param, out value) ? value : null;
         }
     }
 }

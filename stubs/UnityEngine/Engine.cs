@@ -315,6 +315,8 @@ namespace UnityEngine
         public static Action<string> sceneLoader;
         public static List<Exception> errors = new List<Exception>();
         public static bool quit;
+        /// <summary>TYPE.field to the name of the object the scene assigns it, where the names differ; the host sets it.</summary>
+        public static Dictionary<string, string> bindings = new Dictionary<string, string>();
         internal static List<Transform> roots = new List<Transform>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static double time;
@@ -417,7 +419,8 @@ namespace UnityEngine
         {
             foreach (var f in b.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public).Where(f => wire && f.GetValue(b) is null))
             {
-                string objectName = char.ToUpper(f.Name[0]) + f.Name.Substring(1);
+                if (!bindings.TryGetValue(b.GetType().Name + "." + f.Name, out string objectName))
+                    objectName = char.ToUpper(f.Name[0]) + f.Name.Substring(1);
                 if (f.FieldType == typeof(GameObject))
                     f.SetValue(b, GameObject.Find(objectName));
                 else if (typeof(Component).IsAssignableFrom(f.FieldType))

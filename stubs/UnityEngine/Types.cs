@@ -118,7 +118,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        internal Dictionary<string, bool> bools = new Dictionary<string, bool>();
         HashSet<string> triggers = new HashSet<string>();
         public float speed = 1f;
 
