@@ -45,6 +45,7 @@ public static class Scenes
     /// <summary>The scene loader: "Splash", or any other name for the main scene.</summary>
     public static void Load(string scene)
     {
+        wired.Clear();
         if (scene == "Splash")
         {
             GameObject.Find("Splash").AddComponent<Splash>();
@@ -58,7 +59,6 @@ public static class Scenes
             Engine.bindings["IngameMenu.upgrade" + i + "Bt"] = "Option" + i + "Bt";
         foreach (var (type, name) in Main)
             GameObject.Find(name).AddComponent(type);
-        wired.Clear();
         foreach (var (path, handler) in Wiring)
         {
             var names = path.Split('/', 2);
