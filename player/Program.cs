@@ -78,9 +78,7 @@ public static class Program
             case "set":
                 // A field the scene holds is there before the code first looks it up, so it is made when missing.
                 var pathAndValue = (rest ?? string.Empty).Split(' ', 2);
-                var names = pathAndValue[0].Split('/', 2);
-                var field = GameObject.Find(names[0]);
-                Set(names.Length > 1 ? field.transform.Find(names[1]).gameObject : field, pathAndValue.Length > 1 ? pathAndValue[1] : string.Empty);
+                Set(Scenes.At(pathAndValue[0]), pathAndValue.Length > 1 ? pathAndValue[1] : string.Empty);
                 break;
             default:
                 Call(words[0], rest);
@@ -170,12 +168,12 @@ public static class Program
             : type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault(m => m.Name == names[1]
                 && (m.IsPublic || m.Name.StartsWith("OnApplication"))
                 && (arg is null ? m.GetParameters().Length == 0 : m.GetParameters().Length == 1 && Simple.Contains(m.GetParameters()[0].ParameterType)));
-        var component = Engine.Roots.SelectMany(All).SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(c => type?.IsInstanceOfType(c) == true);
         if (method is null)
         {
             Console.WriteLine("Unknown command " + command);
             return;
         }
+        var component = Engine.Roots.SelectMany(All).SelectMany(go => go.GetComponents<MonoBehaviour>()).FirstOrDefault(type.IsInstanceOfType);
         if (component is null)
         {
             Console.WriteLine("No " + names[0] + " in the scene");

@@ -61,12 +61,18 @@ public static class Scenes
             GameObject.Find(name).AddComponent(type);
         foreach (var (path, handler) in Wiring)
         {
-            var names = path.Split('/', 2);
-            var go = GameObject.Find(names[0]);
-            var button = (names.Length > 1 ? go.transform.Find(names[1]).gameObject : go).GetComponent<Button>();
+            var button = At(path).GetComponent<Button>();
             var words = handler.Split(' ');
             button.onClick.AddListener(() => Program.Invoke(words[0], words.Length > 1 ? words[1] : null));
             wired[handler] = button;
         }
+    }
+
+    /// <summary>The object at NAME or NAME/CHILD, made when missing, as the scene holds it before the code first looks it up.</summary>
+    public static GameObject At(string path)
+    {
+        var names = path.Split('/', 2);
+        var go = GameObject.Find(names[0]);
+        return names.Length > 1 ? go.transform.Find(names[1]).gameObject : go;
     }
 }

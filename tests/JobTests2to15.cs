@@ -10,7 +10,7 @@ using Xunit;
 public class JobTests2to15
 {
     /// <summary>A new game with one Quantum Foam bought, as a player's first purchase.</summary>
-    static void StartWithOneCollider()
+    internal static void StartWithOneCollider()
     {
         World.Start();
         Player.matter = 10;

@@ -47,9 +47,9 @@ public class SlipTests
     [Fact]
     public void FasterCollisionsPayOnceACycleOfHalfTheTime()
     {
-        World.Start();
-        (Player.matter, Player.darkmatter) = (10, 100);
-        World.Run("wait 0.1\nclick Buildings/0/Cost\nAbilityMenu.fasterCollisionsBtClick\nwait 2");
+        JobTests2to15.StartWithOneCollider();
+        Player.darkmatter = 100;
+        World.Run("AbilityMenu.fasterCollisionsBtClick\nwait 2");
         Assert.Equal("Time: 1s", World.Get<Text>("Buildings/0/Time").text);
         double before = Player.matter;
         Engine.Run(4f);
@@ -59,9 +59,7 @@ public class SlipTests
     [Fact]
     public void AColliderShowsWhatOneOfItProduces()
     {
-        World.Start();
-        Player.matter = 10;
-        World.Run("wait 0.1\nclick Buildings/0/Cost");
+        JobTests2to15.StartWithOneCollider();
         Assert.Equal("Production: 1.15", World.Get<Text>("Buildings/0/Prod").text);
     }
 }
