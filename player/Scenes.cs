@@ -57,6 +57,7 @@ public static class Scenes
         music.AddComponent<AudioSource>();
         for (int i = 1; i <= 3; i++)
             Engine.bindings["IngameMenu.upgrade" + i + "Bt"] = "Option" + i + "Bt";
+        Engine.bindings["MenuControl.prestigeBt"] = "PrestigeBtIngame";
         foreach (var (type, name) in Main)
             GameObject.Find(name).AddComponent(type);
         foreach (var (path, handler) in Wiring)

@@ -46,6 +46,10 @@ public class JobTests16to30
         Assert.Equal(0f, X("ShopMenu"));
         Assert.Equal("ShopClicked", World.Get<Image>("ShopBt").sprite.name);
         Assert.Equal("Colliders", World.Get<Image>("BuildingsBt").sprite.name);
+        World.Run("click PrestigeBtIngame");
+        Assert.Equal("PrestigeClicked", World.Get<Image>("PrestigeBtIngame").sprite.name);
+        World.Run("click ShopBt");
+        Assert.Equal("Prestige", World.Get<Image>("PrestigeBtIngame").sprite.name);
         World.Run("key Escape\nwait 0.02");
         Assert.Equal(C.MenuStates.Buildings, MenuControl.s.curState);
         Assert.Equal(0f, X("IngameMenu"));
