@@ -70,16 +70,14 @@ public class SaveLoad : MonoBehaviour
         PlayerPrefs.Save();
     }
     /// <summary>
-    /// Three cases. A file at the save path is converted once into PlayerPrefs and removed.
-    /// Otherwise the "Save" preference is loaded. Otherwise nothing is loaded and the values
-    /// already in memory stay.
+    /// Three cases. A file at the save path that loads is converted once into PlayerPrefs and
+    /// removed; one that doesn't load is kept. Otherwise the "Save" preference is loaded. Otherwise
+    /// nothing is loaded and the values already in memory stay.
     /// </summary>
     public static void Load()
     {
-        if (File.Exists(GetSaveFilePath()))
+        if (File.Exists(GetSaveFilePath()) && actualLoad(File.ReadAllBytes(GetSaveFilePath())))
         {
-            byte[] data = File.ReadAllBytes(GetSaveFilePath());
-            actualLoad(data);
             // Written to PlayerPrefs before the file is deleted, so the progress is stored before
             // the file goes.
             LocalSave();
@@ -110,10 +108,10 @@ public class SaveLoad : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the Save5 layout is tried. If deserialization fails, nothing is applied and the values
-    /// already in memory stay.
+    /// Only the Save5 layout is tried. If deserialization fails, nothing is applied, the values
+    /// already in memory stay and false is returned.
     /// </summary>
-    public static void actualLoad(byte[] data)
+    public static bool actualLoad(byte[] data)
     {
 
         try
@@ -123,7 +121,6 @@ public class SaveLoad : MonoBehaviour
         catch (Exception e)
         {
             Mail.mail("Decryption", "Decryption impossible: " + e);
-            File.Delete(Application.persistentDataPath + fileName);
             Toast.s.CreateToast("The decryption of your savegame failed. Please contact us for resolving the issue.", 10);
         }
 
@@ -133,12 +130,13 @@ public class SaveLoad : MonoBehaviour
         {
             Save5 v5 = Deserialize<Save5>(ms);
             v5.loadContent();
-            return;
+            return true;
         }
         catch (Exception)
         {
             Mail.mail("Loader", "nothing worked");
         }
+        return false;
     }
 
     public static void WipeSave()

@@ -148,6 +148,18 @@ public class RuleTests
     }
 
     [Fact]
+    public void ALegacySaveFileThatDoesNotLoadIsKeptAndTheStoredSaveLoads()
+    {
+        World.Start();
+        Player.matter = 77;
+        SaveLoad.LocalSave();
+        File.WriteAllText(SaveLoad.GetSaveFilePath(), "not a save");
+        World.Restart();
+        Assert.Equal(77, Player.matter);
+        Assert.True(File.Exists(SaveLoad.GetSaveFilePath()));
+    }
+
+    [Fact]
     public void ASaveThatDoesNotDecryptLeavesTheGameAsItIs()
     {
         World.Start();
