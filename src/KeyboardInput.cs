@@ -10,7 +10,7 @@ public class KeyboardInput : MonoBehaviour
         // Escape from any other screen goes back to Buildings; on Buildings it does nothing.
         if (MenuControl.s.curState != C.MenuStates.Buildings && Input.GetKeyDown(KeyCode.Escape))
         {
-            MenuControl.s.ChangeMenu(C.MenuStates.Buildings);
+            MenuControl.s.buildingBtClick();
         }
     }
 }

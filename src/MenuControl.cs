@@ -44,10 +44,10 @@ public class MenuControl : MonoBehaviour
         vec.x = 3000;
         vec.y = 2000;
         ingameMenu.transform.position = vec;
-        // Translate adds to the panels' current positions, so they only return when ChangeMenu
-        // sets their local x to 0.
-        buildingsPanel.transform.Translate(vec);
-        upgradesPanel.transform.Translate(vec);
+        // Translate adds to the panels' current positions, so they move only in x and return when
+        // ChangeMenu sets their local x to 0.
+        buildingsPanel.transform.Translate(new Vector3(vec.x, 0, 0));
+        upgradesPanel.transform.Translate(new Vector3(vec.x, 0, 0));
         vec.x = 3000 * 2;
         homeMenu.transform.position = vec;
         vec.x = 3000 * 3;

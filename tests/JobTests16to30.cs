@@ -57,6 +57,7 @@ public class JobTests16to30
         Assert.Equal(0f, X("HomeMenu"));
         World.Run("MenuControl.backBtClick\nIngameMenu.downBt");
         Assert.Equal("CollidersClicked", World.Get<Image>("BuildingsBt").sprite.name);
+        Assert.Equal(new Vector3(0, 0, 0), World.Get<Transform>("BuildingsPanel").localPosition);
         Assert.True(World.Get<Animator>("TapTarget").GetBool("maximized"));
         Assert.Empty(Engine.errors);
     }
