@@ -110,6 +110,7 @@ public class Artifact
 		GO.SetActive(true);
 		this.level = 1;
 		this.effect = this.increase; 
+		this.updatePrice();
 		GO.transform.Find("Lvl").GetComponent<Text>().text = "Level: "+this.level;
 		GO.transform.Find("Info").GetComponent<Text>().text = this.info.Replace("$", Converter.Convert(this.effect));
 		this.updateMenus();

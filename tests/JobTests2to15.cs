@@ -126,6 +126,8 @@ public class JobTests2to15
         Assert.Equal(915, Player.antimatter, 6);
         Assert.False(artifact.GO.activeSelf);
         Assert.Equal(0, PrestigeMenu.ownedArtifacts);
+        artifact.unlock();
+        Assert.Equal(Converter.Convert(10), World.Get<Text>($"Artifacts/{artifact.id}/BuyBt/Cost").text);
     }
 
     [Fact]
