@@ -24,12 +24,14 @@ public class VersionCheck : MonoBehaviour{
 
 			string[] thisVer = Application.version.Split (char.Parse ("."));
 
-			// Only the second dot-separated part is compared: 1.4.0 against a minimum of 1.5.2
-			// compares 4 < 5.
-			if (int.Parse (thisVer [1]) < int.Parse (grid [1])) {
+			// The first dot-separated part is compared, then the second when the first is equal:
+			// 1.4.0 against a minimum of 1.5.2 compares 4 < 5, and 2.0.0 against 1.5.0 is current.
+			if (int.Parse (thisVer [0]) < int.Parse (grid [0])
+				|| int.Parse (thisVer [0]) == int.Parse (grid [0]) && int.Parse (thisVer [1]) < int.Parse (grid [1])) {
 				outdated = true;
 				appVer = thisVer [1];
 			}
 		}
+		www.Dispose ();
 	} //IEnumerator Start()
 } //class VersionCheck

@@ -165,6 +165,11 @@ public class JobTests16to30
             Assert.Contains("OpenURL market://details?id=com.example.idleuniverse", output);
             Assert.Contains("Quit", output);
             Assert.Empty(Engine.errors);
+            Environment.SetEnvironmentVariable("GAME_SERVER_MIN_VERSION", "0.5.0");
+            World.Reset();
+            Engine.LoadScene("Splash");
+            Engine.Run(4f);
+            Assert.False(VersionCheck.outdated);
         }
         finally
         {

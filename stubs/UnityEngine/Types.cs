@@ -151,7 +151,7 @@ namespace UnityEngine
     }
 
     /// <summary>A web request, answered in process by the game-server stand-in; a page it doesn't serve ends with an error.</summary>
-    public class WWW : YieldInstruction
+    public class WWW : YieldInstruction, IDisposable
     {
         public WWW(string url) : this(url, null) { }
 
@@ -169,6 +169,8 @@ namespace UnityEngine
         public string error { get; private set; }
         public Texture2D texture { get; private set; }
         public bool isDone => true;
+
+        public void Dispose() { }
     }
 
     public class AsyncOperation : YieldInstruction
