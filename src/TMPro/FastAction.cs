@@ -48,11 +48,14 @@ namespace TMPro
         /// </summary>
         public void Call()
         {
-            // Listeners run in order of addition. One that removes itself during Call ends this
-            // pass, since its node's Next is cleared, while listeners added during Call run in the
-            // same pass.
-            for (LinkedListNode<Action> current = this.delegates.First; current != null; current = current.Next)
+            // Listeners run in order of addition. One that removes itself during Call goes on to the
+            // next it had, since a removed node's Next is cleared, while listeners added during Call
+            // run in the same pass.
+            for (LinkedListNode<Action> current = this.delegates.First, next; current != null; current = current.List != null ? current.Next : next)
+            {
+                next = current.Next;
                 current.Value();
+            }
         }
     }
 
@@ -98,8 +101,11 @@ namespace TMPro
         /// <param name="a">the parameter passed to the listeners</param>
         public void Call(A a)
         {
-            for (LinkedListNode<Action<A>> current = this.delegates.First; current != null; current = current.Next)
+            for (LinkedListNode<Action<A>> current = this.delegates.First, next; current != null; current = current.List != null ? current.Next : next)
+            {
+                next = current.Next;
                 current.Value(a);
+            }
         }
     }
 }
