@@ -12,10 +12,10 @@ using GooglePlayGames;
 public class Database : MonoBehaviour {
     public static Database s;
     const string hash = "YOUR_SERVER_HASH";
-    const string storeURL = "http://branevan.com/idleuniverse/store.php";
-    const string loadURL = "http://branevan.com/idleuniverse/load.php";
-    const string restoreURL = "http://branevan.com/idleuniverse/restore.php";
-    const string promotionURL = "http://branevan.com/apps/promotion.php";
+    const string storeURL = "https://branevan.com/idleuniverse/store.php";
+    const string loadURL = "https://branevan.com/idleuniverse/load.php";
+    const string restoreURL = "https://branevan.com/idleuniverse/restore.php";
+    const string promotionURL = "https://branevan.com/apps/promotion.php";
 
     int storeTrys = 10;
     int loadTrys = 10;
@@ -95,6 +95,10 @@ public class Database : MonoBehaviour {
             {
                 yield return Store();
             }
+            else
+            {
+                storeTrys = 10;
+            }
         }
         else
         {
@@ -138,6 +142,10 @@ public class Database : MonoBehaviour {
             if(loadTrys > 0)
             {
                 yield return Load();
+            }
+            else
+            {
+                loadTrys = 10;
             }
         }
         else
@@ -184,6 +192,10 @@ public class Database : MonoBehaviour {
             if(restoreTrys > 0)
             {
                 yield return Restore();
+            }
+            else
+            {
+                restoreTrys = 10;
             }
             yield break;
         }
