@@ -51,7 +51,7 @@ public class IdleReward : MonoBehaviour {
                 setInfo();
                 timewarp.startSpeed = 80 * warpedTime / length;
             } else if (warpedTime < length * 0.75f) {
-                mult = height;
+                mult = 1 + height;
                 setInfo();
             } else if (warpedTime < length) {
                 mult = 1 + height * (4 * (length-warpedTime) / length);

@@ -102,6 +102,9 @@ public class IngameMenu : MonoBehaviour
 				});
 				// Loads one player-centred entry so only this player's rank comes back.
 				PlayGamesPlatform.Instance.LoadScores("LEADERBOARD_ID", LeaderboardStart.PlayerCentered, 1, LeaderboardCollection.Public, LeaderboardTimeSpan.AllTime, (data) => {
+					if (data.PlayerScore == null) {
+						return;
+					}
 					// A lower rank number is better, so a drop in the number is shown as a green
 					// up arrow.
 					if (oldRank > data.PlayerScore.rank) {

@@ -37,6 +37,8 @@ public class Mail : MonoBehaviour{
             client.EnableSsl = true;
             client.Credentials = new NetworkCredential("support@mailhost.example", "SMTP_PASSWORD");
             client.SendCompleted += new SendCompletedEventHandler(SendCompletedCallback);
+            // The send runs on after SendAsync returns, so message and client go when it completes.
+            client.SendCompleted += (o, e) => { mail.Dispose(); client.Dispose(); };
             client.SendAsync(mail, string.Empty);
         }
         catch (Exception ex)
