@@ -98,7 +98,7 @@ public class AbilityMenu : MonoBehaviour {
             Player.darkmatter -= ABILITYCOST;
             doubleProdTimer += ABILITYDURATION;
         }
-        for (int i = 0; i < 31; i++) {
+        for (int i = 0; i < Constants.C.BUILDINGS; i++) {
             Controller.buildings[i].updateTxt();
         }
 		TapBuilding.updateTapBuilding ();
@@ -123,7 +123,7 @@ public class AbilityMenu : MonoBehaviour {
             Player.darkmatter -= ABILITYCOST;
             doubleSpeedTimer += ABILITYDURATION;
         }
-        for (int i = 0; i < 31; i++) {
+        for (int i = 0; i < Constants.C.BUILDINGS; i++) {
             Controller.buildings[i].updateTxt();
         }
     }

@@ -138,22 +138,22 @@ public class Artifact
 			TapBuilding.updateTapBuilding();
 		}else if( id == 1){
 			//Building Upgrade
-			for(int i = 0; i < 31; i++){
+			for(int i = 0; i < C.BUILDINGS; i++){
 				Controller.buildings[i].updateTxt();
 			}
 		}else if( id == 2){
 			//Building Cost
 			TapBuilding.updateTapBuilding();
-			for(int i = 0; i < 31; i++){
+			for(int i = 0; i < C.BUILDINGS; i++){
 				Controller.buildings[i].updateTxt();
 			}
 		}else if( id == 10){
 			//Artifact Prices
-			for(int i = 0; i < 21; i++){
+			for(int i = 0; i < C.ARTIFACTS; i++){
 				Controller.artifacts[i].updatePrice();
 			}
 		}else{
-			for(int i = 0; i < 31; i++){
+			for(int i = 0; i < C.BUILDINGS; i++){
 				Controller.buildings[i].updateTxt();
 			}
 		}

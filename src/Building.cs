@@ -490,10 +490,10 @@ public class Building
 		if(i > Controller.highestBought){
 			Controller.highestBought = i;
 			
-			if(31 > (i + 1)){
+			if(C.BUILDINGS > (i + 1)){
 				Controller.buildings[i+1].GO.SetActive(true);
 				GameObject.Find("BuildingsContainer").GetComponent<ScrollRect>().verticalNormalizedPosition = 0;
-				if(i < 31){
+				if(i < C.BUILDINGS){
 					GameObject.Find("TapTarget").GetComponent<Image>().sprite = Controller.s.colliders[i+1];
 				}
 				
@@ -503,7 +503,7 @@ public class Building
 				GameObject.Find("BlackFade").SetActive(false);
 			}
 
-			if(31 > i){
+			if(C.BUILDINGS > i){
 				if(GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated()){
 					Social.ReportProgress(HomeMenu.achievements[i], 100d, success => {});
 				}

@@ -14,11 +14,11 @@ public class Controller : MonoBehaviour {
     public GameObject upgradePrefab;
     public GameObject artifactPrefab;
     public Sprite pointer;
-    public Sprite[] colliders = new Sprite[31];
+    public Sprite[] colliders = new Sprite[Constants.C.BUILDINGS];
     
-    public static Building[] buildings = new Building[31];
-    public static Artifact[] artifacts = new Artifact[21];
-    public static Upgrade[] upgrades = new Upgrade[9];
+    public static Building[] buildings = new Building[Constants.C.BUILDINGS];
+    public static Artifact[] artifacts = new Artifact[Constants.C.ARTIFACTS];
+    public static Upgrade[] upgrades = new Upgrade[Constants.C.UPGRADES];
     public static int highestBought = -1;
     public static bool rated = false;
     public static int timer = 0;

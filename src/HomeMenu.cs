@@ -11,7 +11,7 @@ public class HomeMenu : MonoBehaviour {
     /// <summary>
     /// Thirty-one slots, indices 0 to 30, filled in Awake.
     /// </summary>
-    public static string[] achievements = new string[31];
+    public static string[] achievements = new string[Constants.C.BUILDINGS];
 
     public static bool effectsOn = true;
     public static bool numbersOn = true;

@@ -162,8 +162,8 @@ public class IngameMenu : MonoBehaviour
         double tempTotalPerSec = 0;
         double offlineperc = (Controller.upgrades[5].effect + Controller.artifacts[15].effect) / 100;
         double offlinePower = 2 + (Controller.upgrades[6].effect + Controller.artifacts[16].effect) / 100;
-        // Assumes exactly 31 buildings; each adds production * owned / cooldown.
-        for (int i = 0; i < 31; i++)
+        // Each building adds production * owned / cooldown.
+        for (int i = 0; i < C.BUILDINGS; i++)
             tempTotalPerSec += Controller.buildings[i].getProd() * Controller.buildings[i].owned / Controller.buildings[i].cd;
 
         totalPerSec = (1 - offlineperc) * tempTotalPerSec + offlineperc * tempTotalPerSec * offlinePower;
@@ -333,7 +333,7 @@ public class IngameMenu : MonoBehaviour
         {
             // Draws from indices 0 to 8 independently per slot, so the same upgrade can fill more
             // than one slot.
-            int randomUpgrade = UnityEngine.Random.Range(0, 9);
+            int randomUpgrade = UnityEngine.Random.Range(0, C.UPGRADES);
             choices[i] = randomUpgrade;
             GameObject.Find("Option" + (i + 1) + "Bt").GetComponentInChildren<Text>().text = Controller.upgrades[randomUpgrade].buttonTxt;
         }
@@ -375,7 +375,7 @@ public class IngameMenu : MonoBehaviour
         {
             buyOption = C.BuyOption.Ten;
             BuyOptionBt.GetComponentInChildren<Text>().text = "X10";
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < C.BUILDINGS; i++)
             {
                 Controller.buildings[i].GO.transform.Find("Cost").transform.Find("Info").GetComponent<Text>().text = "Buy 10";
                 // Sets the tap building label on every pass; once would do the same.
@@ -386,7 +386,7 @@ public class IngameMenu : MonoBehaviour
         {
             buyOption = C.BuyOption.Hundred;
             BuyOptionBt.GetComponentInChildren<Text>().text = "X100";
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < C.BUILDINGS; i++)
             {
                 Controller.buildings[i].GO.transform.Find("Cost").transform.Find("Info").GetComponent<Text>().text = "Buy 100";
                 TapBuilding.TF.Find("Cost").transform.Find("Info").GetComponent<Text>().text = "Buy 100";
@@ -401,13 +401,13 @@ public class IngameMenu : MonoBehaviour
         {
             buyOption = C.BuyOption.One;
             BuyOptionBt.GetComponentInChildren<Text>().text = "X1";
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < C.BUILDINGS; i++)
             {
                 Controller.buildings[i].GO.transform.Find("Cost").transform.Find("Info").GetComponent<Text>().text = "Buy";
                 TapBuilding.TF.Find("Cost").transform.Find("Info").GetComponent<Text>().text = "Buy";
             }
         }
-        for (int i = 0; i < 31; i++)
+        for (int i = 0; i < C.BUILDINGS; i++)
         {
             Controller.buildings[i].updateTxt();
         }
@@ -489,7 +489,7 @@ public class IngameMenu : MonoBehaviour
             else if (selectedUpgrade == 2)
                 TapBuilding.updateTapBuilding();
 
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < C.BUILDINGS; i++)
             {
                 Controller.buildings[i].updateTxt();
             }

@@ -81,7 +81,7 @@ public class PlayAd : MonoBehaviour
         {
             AbilityMenu.doubleSpeedTimer += 30000;
             // Refresh all 31 building labels so the boosted values show at once.
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < BUILDINGS; i++)
             {
                 Controller.buildings[i].updateTxt();
             }
@@ -89,7 +89,7 @@ public class PlayAd : MonoBehaviour
         else if (offer == Offer.Prod)
         {
             AbilityMenu.doubleProdTimer += 30000;
-            for (int i = 0; i < 31; i++)
+            for (int i = 0; i < BUILDINGS; i++)
             {
                 Controller.buildings[i].updateTxt();
             }

@@ -32,7 +32,7 @@ public class PrestigeMenu : MonoBehaviour
     {
         StartCoroutine(TenUpdates());
         CheckUpgradable();
-        if(ownedArtifacts < 21)
+        if(ownedArtifacts < ARTIFACTS)
         {
             decideBt.GetComponent<Button>().interactable = false;
             decideBt.GetComponent<Image>().color = new Color(1, 1, 1, 0.5f);
@@ -63,7 +63,7 @@ public class PrestigeMenu : MonoBehaviour
 
     public void CheckUpgradable()
     {
-        for (int i = 0; i < 21; i++)
+        for (int i = 0; i < ARTIFACTS; i++)
         {
             var BuyBt = Controller.artifacts[i].GO.transform.Find("BuyBt");
             BuyBt.GetComponent<Button>().interactable = Player.antimatter < Controller.artifacts[i].price ? false : true;
@@ -106,7 +106,7 @@ public class PrestigeMenu : MonoBehaviour
         // A new run starts with the MatterStarter effect as its matter instead of zero.
         Player.matter = Controller.artifacts[A.Recov].effect;
         Controller.highestBought = -1;
-        for (int i = 0; i < 31; i++)
+        for (int i = 0; i < BUILDINGS; i++)
         {
             Controller.buildings[i].init(i);
             Controller.buildings[i].resetEffects();
@@ -117,7 +117,7 @@ public class PrestigeMenu : MonoBehaviour
         TapBuilding.owned = 1;
         TapBuilding.tapUpgrades = 0;
         TapBuilding.updateTapBuilding();
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < UPGRADES; i++)
         {
             Controller.upgrades[i].reset();
         }
@@ -144,7 +144,7 @@ public class PrestigeMenu : MonoBehaviour
         bool done = false;
         while(!done)
         {
-            int randomId = Random.Range(0, 21);
+            int randomId = Random.Range(0, ARTIFACTS);
             if(!Controller.artifacts[randomId].unlocked)
             {
                 Controller.artifacts[randomId].unlock();
@@ -162,7 +162,7 @@ public class PrestigeMenu : MonoBehaviour
     {
 
         // With all 21 owned there is nothing left to buy, so the price is not checked.
-        if(ownedArtifacts == 21)
+        if(ownedArtifacts == ARTIFACTS)
         {
             GameObject.Find("BuyArtifactBt").GetComponent<Button>().interactable = false;
             return;
@@ -191,7 +191,7 @@ public class PrestigeMenu : MonoBehaviour
     public static void UpdateArtifactInfo()
     {
         GameObject.Find("ArtifactPrice").GetComponent<Text>().text = Converter.Convert(GetArtifactPrice(ownedArtifacts));
-        GameObject.Find("ArtifactCountTxt").GetComponent<I2.Loc.LocalizationParamsManager>().SetParameterValue("count", ownedArtifacts + "/" + 21, true);
+        GameObject.Find("ArtifactCountTxt").GetComponent<I2.Loc.LocalizationParamsManager>().SetParameterValue("count", ownedArtifacts + "/" + ARTIFACTS, true);
     
     }
 
@@ -207,7 +207,7 @@ public class PrestigeMenu : MonoBehaviour
         UpdateArtifactInfo();
 
         generateArtifact();
-        if (ownedArtifacts == 21)
+        if (ownedArtifacts == ARTIFACTS)
         {
             decideBt.GetComponent<Button>().interactable = true;
             decideBt.GetComponent<Image>().color = new Color(1, 1, 1, 1);

@@ -329,7 +329,7 @@ public class Save5
         GameObject.Find("UpgradePoints").GetComponent<Text>().text = "Upgrades: " + Player.upgradePoints;
         // Recounted from the unlocked flags, since the count itself is not stored in the save.
         PrestigeMenu.ownedArtifacts = 0;
-        for (int i = 0; i < 21; i++)
+        for (int i = 0; i < Constants.C.ARTIFACTS; i++)
         {
             if(Controller.artifacts[i].unlocked)
             {
