@@ -50,7 +50,7 @@ public class Artifact
 		this.unlocked = load.unlocked;
 		// Cost is recomputed from the loaded level, since price is not stored in the file.
 		updateCost();
-		if(this.id == 7){
+		if(this.id == C.A.Recov){
 			// Artifact 7 grows geometrically rather than linearly. With increase 2 at level 3 it
 			// gives 2*1.35^2, about 3.65, where every other artifact gives increase*level.
 			this.effect = this.increase * Mathf.Pow(1.35f, this.level-1) ;
@@ -64,7 +64,7 @@ public class Artifact
 		GO.transform.Find("Lvl").GetComponent<Text>().text = "Level: "+this.level;
 		updateCost();
 		GO.transform.Find("BuyBt").transform.Find("Cost").GetComponent<Text>().text = Converter.Convert(this.price);
-		if(this.id == 7){
+		if(this.id == C.A.Recov){
 			this.effect = this.increase * Mathf.Pow(1.35f, this.level-1) ;
 		}else{
 			this.effect = this.increase * this.level;
@@ -76,11 +76,11 @@ public class Artifact
 	public void updateCost(){
 		// Dividing by (1 + artifacts[10].effect/100) discounts every artifact price. For example,
 		// base 10, factor 2, level 3 and an effect of 25 give 10*2^2/1.25 = 32.
-		this.price = this.origPrice * System.Math.Pow(this.priceIncFac, this.level-1)/(1+(Controller.artifacts[10].effect/100));
+		this.price = this.origPrice * System.Math.Pow(this.priceIncFac, this.level-1)/(1+(Controller.artifacts[C.A.Sustain].effect/100));
 	}
 	
 	public void build(int id){
-		if(id == 0)
+		if(id == C.A.Tap)
 			GO.transform.Find("Image").GetComponent<Image>().sprite = Controller.s.pointer;
 		else
 			GO.transform.Find("Image").GetComponent<Image>().sprite = Controller.s.colliders[0];
@@ -133,21 +133,21 @@ public class Artifact
 	
 	
 	private void updateMenus(){
-		if(id == 0){
+		if(id == C.A.Tap){
 			//tapping Ascension
 			TapBuilding.updateTapBuilding();
-		}else if( id == 1){
+		}else if( id == C.A.Prod){
 			//Building Upgrade
 			for(int i = 0; i < C.BUILDINGS; i++){
 				Controller.buildings[i].updateTxt();
 			}
-		}else if( id == 2){
+		}else if( id == C.A.Cost){
 			//Building Cost
 			TapBuilding.updateTapBuilding();
 			for(int i = 0; i < C.BUILDINGS; i++){
 				Controller.buildings[i].updateTxt();
 			}
-		}else if( id == 10){
+		}else if( id == C.A.Sustain){
 			//Artifact Prices
 			for(int i = 0; i < C.ARTIFACTS; i++){
 				Controller.artifacts[i].updatePrice();
@@ -178,7 +178,7 @@ public class Artifact
 			Controller.ChangeAntimatter(0.25 * PrestigeMenu.GetArtifactPrice(PrestigeMenu.ownedArtifacts));
 		}
 		// Selling artifact 10 drops its discount, so every artifact price must be recomputed.
-		if(this.id == 10){
+		if(this.id == C.A.Sustain){
 			foreach(Artifact art in Controller.artifacts){
 				art.updateCost();
 			}

@@ -265,7 +265,7 @@ public class Building
 
 	private void testMighty()
 	{
-		if (UnityEngine.Random.Range(0, 100) < Controller.upgrades[5].effect + Controller.artifacts[15].effect) {
+		if (UnityEngine.Random.Range(0, 100) < Controller.upgrades[C.U.ColCrit].effect + Controller.artifacts[C.A.ColCrit].effect) {
 			this.fillAreaImage.color = Constants.C.myBlue;
 			this.isMighty = true;
 			this.prodGO.GetComponent<Text>().color = new Color(0f, 1f, 0f);
@@ -282,7 +282,7 @@ public class Building
 
 	private void testRapid()
 	{
-		if (UnityEngine.Random.Range(0, 100) < Controller.upgrades[7].effect + Controller.artifacts[17].effect) {
+		if (UnityEngine.Random.Range(0, 100) < Controller.upgrades[C.U.TimeCrit].effect + Controller.artifacts[C.A.TimeCrit].effect) {
 			this.bg.GetComponent<Image>().color = Constants.C.myBrightPetrol;
 			this.isRapid = true;
 			this.time.GetComponent<Text>().color = new Color(0f, 1f, 0f);
@@ -299,7 +299,7 @@ public class Building
 	{
 		// Owned count adds sqrt(owned)*15%. Each building upgrade doubles production, and each
 		// ultimatum level adds 50%.
-		return this.prod * (System.Math.Sqrt((double)this.owned)*0.15+1) * (1 + (Controller.upgrades[0].effect + Controller.artifacts[1].effect)/100) * System.Math.Pow(2, this.upgrades) * AbilityMenu.getProdBoost() * (1 + 0.5 * Player.ultimatumLvl);
+		return this.prod * (System.Math.Sqrt((double)this.owned)*0.15+1) * (1 + (Controller.upgrades[C.U.Prod].effect + Controller.artifacts[C.A.Prod].effect)/100) * System.Math.Pow(2, this.upgrades) * AbilityMenu.getProdBoost() * (1 + 0.5 * Player.ultimatumLvl);
 	}
 
 	public double getProdThisTime()
@@ -307,7 +307,7 @@ public class Building
 		if (this.isMighty) {
 			// Mighty at least doubles the payout, plus the percentage from upgrade 6 and artifact
 			// 16.
-			return this.getProd() * this.owned * (2+(Controller.upgrades[6].effect + Controller.artifacts[16].effect)/100);
+			return this.getProd() * this.owned * (2+(Controller.upgrades[C.U.ColCritProd].effect + Controller.artifacts[C.A.ColCritProd].effect)/100);
 		}
 		return this.getProd() * this.owned;
 	}
@@ -316,7 +316,7 @@ public class Building
 	{
 		// theoOwned prices the unit that many purchases ahead, which lets bulk totals sum
 		// getCost(0..n-1). The exponential base rises with tier id.
-		return (this.origCost * (LINCOSTINCFAC * (owned+theoOwned) + 1) * System.Math.Pow(EXPCOSTINCFAC + QUADCOSTTIERLVLFAC*id, (this.owned + theoOwned)))/(1 + (Controller.artifacts[2].effect + Controller.upgrades[2].effect)/100);
+		return (this.origCost * (LINCOSTINCFAC * (owned+theoOwned) + 1) * System.Math.Pow(EXPCOSTINCFAC + QUADCOSTTIERLVLFAC*id, (this.owned + theoOwned)))/(1 + (Controller.artifacts[C.A.Cost].effect + Controller.upgrades[C.U.Cost].effect)/100);
 	}
 
 	public void recalcTime()
@@ -324,9 +324,9 @@ public class Building
 		double prev = this.cd;
 		// Each upgrade lengthens the cycle by 50% of the base, which offsets the production
 		// doubling.
-		this.cd = this.origCD *  (1f + 0.5f * (float)this.upgrades)/(1 + (Controller.upgrades[1].effect + Controller.artifacts[3].effect)/100) / AbilityMenu.getSpeedBoost();
+		this.cd = this.origCD *  (1f + 0.5f * (float)this.upgrades)/(1 + (Controller.upgrades[C.U.Speed].effect + Controller.artifacts[C.A.Speed].effect)/100) / AbilityMenu.getSpeedBoost();
 		if (this.isRapid) {
-			this.cd = this.cd / (2 + (Controller.upgrades[8].effect + Controller.artifacts[18].effect)/100d);
+			this.cd = this.cd / (2 + (Controller.upgrades[C.U.TimeCritProd].effect + Controller.artifacts[C.A.TimeCritProd].effect)/100d);
 		}
 		// Scale the remaining time proportionally so progress on the bar is kept, and clamp it so
 		// it never exceeds the new cd.
@@ -462,7 +462,7 @@ public class Building
 				bulks++;
 				Player.matter -= cost;
 				//Lucky Cat
-				if(UnityEngine.Random.Range(0, 100) < Controller.artifacts[19].effect){
+				if(UnityEngine.Random.Range(0, 100) < Controller.artifacts[C.A.Gift].effect){
 					Player.matter += cost;
 				}
 				
@@ -476,7 +476,7 @@ public class Building
 		while(bulks > 0){
 			bulks--;
 			//Bulk Dispenser
-			if(UnityEngine.Random.Range(0, 100) < Controller.artifacts[5].effect){
+			if(UnityEngine.Random.Range(0, 100) < Controller.artifacts[C.A.Dual].effect){
 				upPoints = increaseOwned(upPoints);
 			}
 		}

@@ -160,8 +160,8 @@ public class IngameMenu : MonoBehaviour
     public static void UpdateTotalPerSec()
     {
         double tempTotalPerSec = 0;
-        double offlineperc = (Controller.upgrades[5].effect + Controller.artifacts[15].effect) / 100;
-        double offlinePower = 2 + (Controller.upgrades[6].effect + Controller.artifacts[16].effect) / 100;
+        double offlineperc = (Controller.upgrades[C.U.ColCrit].effect + Controller.artifacts[C.A.ColCrit].effect) / 100;
+        double offlinePower = 2 + (Controller.upgrades[C.U.ColCritProd].effect + Controller.artifacts[C.A.ColCritProd].effect) / 100;
         // Each building adds production * owned / cooldown.
         for (int i = 0; i < C.BUILDINGS; i++)
             tempTotalPerSec += Controller.buildings[i].getProd() * Controller.buildings[i].owned / Controller.buildings[i].cd;
@@ -206,9 +206,9 @@ public class IngameMenu : MonoBehaviour
 
         // Critical chance in percent from upgrade 3 plus artifact 13; a crit multiplies by at
         // least 2.
-        if (UnityEngine.Random.Range(0, 100) < Controller.upgrades[3].effect + Controller.artifacts[13].effect)
+        if (UnityEngine.Random.Range(0, 100) < Controller.upgrades[C.U.TapCrit].effect + Controller.artifacts[C.A.TapCrit].effect)
         {
-            val *= 2 + (Controller.upgrades[4].effect + Controller.artifacts[14].effect) / 100;
+            val *= 2 + (Controller.upgrades[C.U.TapCritProd].effect + Controller.artifacts[C.A.TapCritProd].effect) / 100;
             tapBuilding.transform.Find("Slider").FindChild("Foreground").GetComponent<Image>().color = C.myBlue;
             if (MenuControl.s.curState == C.MenuStates.Buildings || MenuControl.s.curState == C.MenuStates.Upgrades)
             {
@@ -226,7 +226,7 @@ public class IngameMenu : MonoBehaviour
 
         // Base 1 in 3600 chance of one dark matter per tap; artifact 12 raises it. Example: effect
         // 100 gives 1 in 1800.
-        if (UnityEngine.Random.Range(0, (int)(3600 / (1 + Controller.artifacts[12].effect / 100))) == 0)
+        if (UnityEngine.Random.Range(0, (int)(3600 / (1 + Controller.artifacts[C.A.Luck].effect / 100))) == 0)
             Controller.ChangeDarkMatter(1);
         Controller.addMatter(val);
         // Every tap of a tick adds to that tick's slot.
@@ -245,7 +245,7 @@ public class IngameMenu : MonoBehaviour
             // Loops over the original count, so bonus points cannot roll further bonuses.
             for (int i = 0; i < value; i++)
             {
-                if (Controller.artifacts[8].effect > UnityEngine.Random.Range(0, 100))
+                if (Controller.artifacts[C.A.Improv].effect > UnityEngine.Random.Range(0, 100))
                     add += 1;
             }
             Toast.s.CreateToast("+" + add + " upgrade points", 2);
@@ -484,9 +484,9 @@ public class IngameMenu : MonoBehaviour
             Controller.upgrades[selectedUpgrade].effect += Controller.upgrades[selectedUpgrade].increase * upgradeRemainer;
             Controller.upgrades[selectedUpgrade].update();
             // Upgrades 0 and 2 change the tap building, so it is refreshed.
-            if (selectedUpgrade == 0)
+            if (selectedUpgrade == C.U.Prod)
                 TapBuilding.updateTapBuilding();
-            else if (selectedUpgrade == 2)
+            else if (selectedUpgrade == C.U.Cost)
                 TapBuilding.updateTapBuilding();
 
             for (int i = 0; i < C.BUILDINGS; i++)

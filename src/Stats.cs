@@ -32,12 +32,12 @@ public class Stats : MonoBehaviour {
         antimatterAlltime.GetComponent<Text>().text = "Antimatter collected all time: " + Converter.Convert(Player.antimatterAlltime);
         tapsAlltime.GetComponent<Text>().text = "Taps done all time: " + Converter.Convert(Player.tapsDoneEver);
 
-        tapCrit.GetComponent<Text>().text = "Chance for mighty taps: " + Converter.Convert(Controller.artifacts[13].effect + Controller.upgrades[3].effect) + "%";
-        tapCritProd.GetComponent<Text>().text = "Matter from mighty taps: " + Converter.Convert(Controller.artifacts[14].effect + Controller.upgrades[4].effect + 200) + "%";
-        colCrit.GetComponent<Text>().text = "Chance for mighty collisions: " + Converter.Convert(Controller.artifacts[15].effect + Controller.upgrades[5].effect) + "%";
-        colCritProd.GetComponent<Text>().text = "Matter from mighty collisions: " + Converter.Convert(Controller.artifacts[16].effect + Controller.upgrades[6].effect + 200) + "%";
-        timeCrit.GetComponent<Text>().text = "Chance for rapid collisions: " + Converter.Convert(Controller.artifacts[17].effect + Controller.upgrades[7].effect) + "%";
-        timeCritProd.GetComponent<Text>().text = "Speed of rapid collisions: " + Converter.Convert(Controller.artifacts[18].effect + Controller.upgrades[8].effect + 200) + "%";
+        tapCrit.GetComponent<Text>().text = "Chance for mighty taps: " + Converter.Convert(Controller.artifacts[Constants.C.A.TapCrit].effect + Controller.upgrades[Constants.C.U.TapCrit].effect) + "%";
+        tapCritProd.GetComponent<Text>().text = "Matter from mighty taps: " + Converter.Convert(Controller.artifacts[Constants.C.A.TapCritProd].effect + Controller.upgrades[Constants.C.U.TapCritProd].effect + 200) + "%";
+        colCrit.GetComponent<Text>().text = "Chance for mighty collisions: " + Converter.Convert(Controller.artifacts[Constants.C.A.ColCrit].effect + Controller.upgrades[Constants.C.U.ColCrit].effect) + "%";
+        colCritProd.GetComponent<Text>().text = "Matter from mighty collisions: " + Converter.Convert(Controller.artifacts[Constants.C.A.ColCritProd].effect + Controller.upgrades[Constants.C.U.ColCritProd].effect + 200) + "%";
+        timeCrit.GetComponent<Text>().text = "Chance for rapid collisions: " + Converter.Convert(Controller.artifacts[Constants.C.A.TimeCrit].effect + Controller.upgrades[Constants.C.U.TimeCrit].effect) + "%";
+        timeCritProd.GetComponent<Text>().text = "Speed of rapid collisions: " + Converter.Convert(Controller.artifacts[Constants.C.A.TimeCritProd].effect + Controller.upgrades[Constants.C.U.TimeCritProd].effect + 200) + "%";
     }
 
 	public void Close() {

@@ -25,7 +25,7 @@ public class TapBuilding : MonoBehaviour
     /// </summary>
     public static double getProd()
     {
-        return Math.Pow(1.0625, owned - 1) * (1 + (Controller.upgrades[0].effect + Controller.artifacts[0].effect) / 100) * Math.Pow(2, tapUpgrades) * AbilityMenu.getTapBoost() * (1 + 0.5 * Player.ultimatumLvl);
+        return Math.Pow(1.0625, owned - 1) * (1 + (Controller.upgrades[Constants.C.U.Prod].effect + Controller.artifacts[Constants.C.A.Tap].effect) / 100) * Math.Pow(2, tapUpgrades) * AbilityMenu.getTapBoost() * (1 + 0.5 * Player.ultimatumLvl);
     }
 
     /// <summary>
@@ -34,7 +34,7 @@ public class TapBuilding : MonoBehaviour
     /// </summary>
     private static double getCost(int theoOwned)
     {
-        return origTapCost * (0.3 * (owned + theoOwned) + 1) * Math.Pow(1.08, owned + theoOwned) / (1 + (Controller.artifacts[2].effect + Controller.upgrades[2].effect) / 100);
+        return origTapCost * (0.3 * (owned + theoOwned) + 1) * Math.Pow(1.08, owned + theoOwned) / (1 + (Controller.artifacts[Constants.C.A.Cost].effect + Controller.upgrades[Constants.C.U.Cost].effect) / 100);
     }
 
     public void UpgradeTapBt()
@@ -80,9 +80,9 @@ public class TapBuilding : MonoBehaviour
             if (Player.matter >= getCost(0))
             {
                 Player.matter -= getCost(0);
-                // artifacts[5].effect is the percent chance of one extra level for free. Range(0,
-                // 100) yields 0 to 99, so an effect of 100 always grants it.
-                if (UnityEngine.Random.Range(0, 100) < Controller.artifacts[5].effect)
+                // The Dual artifact's effect is the percent chance of one extra level for free.
+                // Range(0, 100) yields 0 to 99, so an effect of 100 always grants it.
+                if (UnityEngine.Random.Range(0, 100) < Controller.artifacts[Constants.C.A.Dual].effect)
                 {
                     upsToShow = increaseOwned(upsToShow);
                 }
