@@ -182,7 +182,7 @@ public class Building
 				// 1/cd cycles batched together. The slider is drawn full once.
 				if(this.cd < 0.5f*IdleReward.GetBoost()){
 					if(this.speedyTimer == 0){
-						this.fillAreaTF.sizeDelta = new Vector2(1050f, 36f);
+						this.fillAreaTF.sizeDelta = new Vector2(C.SLIDERW, C.SLIDERH);
 					}
 					this.speedyTimer += Time.deltaTime * IdleReward.GetBoost();
 					if(this.speedyTimer > 1){
@@ -221,7 +221,7 @@ public class Building
 		
 		// The idle boost scales real time per cycle; the double-speed ability is already in cd.
 		this.curCD -= Time.deltaTime * IdleReward.GetBoost();
-		this.fillAreaTF.sizeDelta = new Vector2((float)((this.cd - this.curCD) / this.cd) * 1050f, 36f);
+		this.fillAreaTF.sizeDelta = new Vector2((float)((this.cd - this.curCD) / this.cd) * C.SLIDERW, C.SLIDERH);
 	}
 
 	private void produce(double times)
@@ -233,8 +233,8 @@ public class Building
 		// Floating text is skipped in the batched fast mode to avoid spawning text constantly.
 		if(this.cd > 0.5f*IdleReward.GetBoost()){
 			if(MenuControl.s.curState == C.MenuStates.Buildings || MenuControl.s.curState == C.MenuStates.Upgrades){
-                x = (UnityEngine.Random.value - 0.5f) * 400;
-                y = 620 + ((UnityEngine.Random.value - 0.5f) * 360);
+                x = (UnityEngine.Random.value - 0.5f) * C.XRANGE;
+                y = C.YPOS + ((UnityEngine.Random.value - 0.5f) * C.YRANGE);
                 fontSize = this.isMighty ? 64 : 42;
                 FloatTxt.s.Init(this.add, x, y, Constants.C.myBlue, 0.5f, fontSize);
             }
@@ -299,7 +299,7 @@ public class Building
 	{
 		// Owned count adds sqrt(owned)*15%. Each building upgrade doubles production, and each
 		// ultimatum level adds 50%.
-		return this.prod * (System.Math.Sqrt((double)this.owned)*0.15+1) * (1 + (Controller.upgrades[C.U.Prod].effect + Controller.artifacts[C.A.Prod].effect)/100) * System.Math.Pow(2, this.upgrades) * AbilityMenu.getProdBoost() * (1 + 0.5 * Player.ultimatumLvl);
+		return this.prod * (System.Math.Sqrt((double)this.owned)*0.15+1) * (1 + (Controller.upgrades[C.U.Prod].effect + Controller.artifacts[C.A.Prod].effect)/100) * System.Math.Pow(C.AUTOPRODUPGRADE, this.upgrades) * AbilityMenu.getProdBoost() * (1 + 0.5 * Player.ultimatumLvl);
 	}
 
 	public double getProdThisTime()
@@ -399,7 +399,7 @@ public class Building
 		}
 		// Fills the level bar between the previous and next upgrade-point goals, 250 units wide at
 		// full.
-		this.GO.transform.Find("LvlSlider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2((float)(this.owned - Controller.findExistingGoal(this.owned)) / (float)(Controller.findNextGoal(this.owned) - Controller.findExistingGoal(this.owned)) * 250f, 30f);
+		this.GO.transform.Find("LvlSlider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2((float)(this.owned - Controller.findExistingGoal(this.owned)) / (float)(Controller.findNextGoal(this.owned) - Controller.findExistingGoal(this.owned)) * C.LVLSLIDERW, C.LVLSLIDERH);
 		if(this.isMighty){
 			this.fillAreaImage.color = Constants.C.myBlue;
 			this.prodGO.GetComponent<Text>().color = new Color(0f, 1f, 0f);

@@ -105,7 +105,7 @@ public class IdleReward : MonoBehaviour {
     {
         animator.SetBool("active", false);
         // The 0.5 base means half the time away, plus artifact 4 percent.
-        float boostMinutes = (float)(0.5 + Controller.artifacts[Constants.C.A.Idle].effect / 100);
+        float boostMinutes = (float)(Constants.C.IDLEEFFECTIVITY + Controller.artifacts[Constants.C.A.Idle].effect / 100);
         // Time away is capped at (8 + artifact 11) hours; 8 gives 28800 s.
         away = System.Math.Min(away, (8 + (int)(Controller.artifacts[Constants.C.A.Eternity].effect)) * 60*60);
         warpTime = away * boostMinutes;
@@ -132,7 +132,7 @@ public class IdleReward : MonoBehaviour {
         param.SetParameterValue("m", "" + mins, true);
         param.SetParameterValue("s", "" + secs, true);
 
-        idleRewardPanel.transform.Find("Slider").GetComponent<Slider>().value = (float)(0.5 + Controller.artifacts[Constants.C.A.Idle].effect / 100);
+        idleRewardPanel.transform.Find("Slider").GetComponent<Slider>().value = (float)(Constants.C.IDLEEFFECTIVITY + Controller.artifacts[Constants.C.A.Idle].effect / 100);
         idleRewardPanel.transform.Find("Slider").GetComponentInChildren<Text>().text = 50d + (float)Controller.artifacts[Constants.C.A.Idle].effect + "%";
         idleRewardPanel.transform.Find("Duration").GetComponent<Text>().text = 8 + Controller.artifacts[Constants.C.A.Eternity].effect + " hours";
     }

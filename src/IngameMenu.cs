@@ -187,13 +187,13 @@ public class IngameMenu : MonoBehaviour
     {
         Player.tapsDoneEver++;
         double val = TapBuilding.getProd();
-        tapBuilding.transform.Find("Slider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2(1050, 36);
+        tapBuilding.transform.Find("Slider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2(C.SLIDERW, C.SLIDERH);
 
         // Random offset within a 400 by 360 area; the floating text uses the same point as the
         // particle.
-        float x = (UnityEngine.Random.value - 0.5f) * 400;
-        float y = (UnityEngine.Random.value - 0.5f) * 360;
-        float z = 620 + y;
+        float x = (UnityEngine.Random.value - 0.5f) * C.XRANGE;
+        float y = (UnityEngine.Random.value - 0.5f) * C.YRANGE;
+        float z = C.YPOS + y;
         // Automatic taps skip particles so auto-tapping spawns none.
         if (!auto && HomeMenu.effectsOn)
         {

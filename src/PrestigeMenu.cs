@@ -185,7 +185,7 @@ public class PrestigeMenu : MonoBehaviour
     public static double GetArtifactPrice(int owned)
     {
         double basePrice = 100;
-        return basePrice * System.Math.Pow(8.375, owned);
+        return basePrice * System.Math.Pow(NEWARTIFACTCOSTINC, owned);
 }
 
     public static void UpdateArtifactInfo()

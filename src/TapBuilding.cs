@@ -25,7 +25,7 @@ public class TapBuilding : MonoBehaviour
     /// </summary>
     public static double getProd()
     {
-        return Math.Pow(1.0625, owned - 1) * (1 + (Controller.upgrades[Constants.C.U.Prod].effect + Controller.artifacts[Constants.C.A.Tap].effect) / 100) * Math.Pow(2, tapUpgrades) * AbilityMenu.getTapBoost() * (1 + 0.5 * Player.ultimatumLvl);
+        return Math.Pow(Constants.C.TAPPRODINCFAC, owned - 1) * (1 + (Controller.upgrades[Constants.C.U.Prod].effect + Controller.artifacts[Constants.C.A.Tap].effect) / 100) * Math.Pow(2, tapUpgrades) * AbilityMenu.getTapBoost() * (1 + 0.5 * Player.ultimatumLvl);
     }
 
     /// <summary>
@@ -34,7 +34,7 @@ public class TapBuilding : MonoBehaviour
     /// </summary>
     private static double getCost(int theoOwned)
     {
-        return origTapCost * (0.3 * (owned + theoOwned) + 1) * Math.Pow(1.08, owned + theoOwned) / (1 + (Controller.artifacts[Constants.C.A.Cost].effect + Controller.upgrades[Constants.C.U.Cost].effect) / 100);
+        return origTapCost * (Constants.C.TAPCOSTLININCFAC * (owned + theoOwned) + 1) * Math.Pow(Constants.C.TAPCOSTINFAC, owned + theoOwned) / (1 + (Controller.artifacts[Constants.C.A.Cost].effect + Controller.upgrades[Constants.C.U.Cost].effect) / 100);
     }
 
     public void UpgradeTapBt()
@@ -164,6 +164,6 @@ public class TapBuilding : MonoBehaviour
 	    }
 	    // Width is the fraction of the way from the current goal to the next, times 250. Goals 25
 	    // and 50 with owned 30 give 5/25 × 250 = 50.
-	    TF.Find("LvlSlider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2((float)(owned - Controller.findExistingGoal(owned)) / (Controller.findNextGoal(owned) - Controller.findExistingGoal(owned)) * 250, 30);
+	    TF.Find("LvlSlider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2((float)(owned - Controller.findExistingGoal(owned)) / (Controller.findNextGoal(owned) - Controller.findExistingGoal(owned)) * Constants.C.LVLSLIDERW, Constants.C.LVLSLIDERH);
     }
 }
