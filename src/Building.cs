@@ -124,10 +124,10 @@ public class Building
 		this.owned = 0;
 		this.upgrades = 0;
 		//these are the default value computations for new Buildings that have not been loaded
-		this.prod = System.Math.Pow(EXPPRODTIER + LINPRODTIER*id, (double)id);
+		this.prod = System.Math.Pow(EXPPRODTIER + LINPRODTIER*id, id);
 		this.origProd = this.prod;
-		this.origCost = BASECOST * System.Math.Pow(BASECOSTTIERBASE + BASECOSTTIERFAC * id, (double)id);
-		this.cd = BASETIME * System.Math.Pow(BASETIMETIERBASE, (double)id);
+		this.origCost = BASECOST * System.Math.Pow(BASECOSTTIERBASE + BASECOSTTIERFAC * id, id);
+		this.cd = BASETIME * System.Math.Pow(BASETIMETIERBASE, id);
 		this.origCD = this.cd;
 		this.curCD = this.cd;
 		this.isMighty = false;
@@ -166,10 +166,9 @@ public class Building
 		this.sliderText = this.slider.GetComponentInChildren<Text>();
 		this.imageTF = this.image.GetComponent<RectTransform>();
 		this.fillAreaTF = this.fillArea.GetComponent<RectTransform>();
-		int closureVar = i;
 		
-		this.cost.GetComponent<Button>().onClick.AddListener(() => BuyBuildingBt(closureVar));
-		this.info.GetComponent<Button>().onClick.AddListener(() => InfoPanel.Show(closureVar));
+		this.cost.GetComponent<Button>().onClick.AddListener(() => BuyBuildingBt(i));
+		this.info.GetComponent<Button>().onClick.AddListener(() => InfoPanel.Show(i));
 		this.updateTxt();
 	}
 
@@ -299,7 +298,7 @@ public class Building
 	{
 		// Owned count adds sqrt(owned)*15%. Each building upgrade doubles production, and each
 		// ultimatum level adds 50%.
-		return this.prod * (System.Math.Sqrt((double)this.owned)*0.15+1) * (1 + (Controller.upgrades[C.U.Prod].effect + Controller.artifacts[C.A.Prod].effect)/100) * System.Math.Pow(C.AUTOPRODUPGRADE, this.upgrades) * AbilityMenu.getProdBoost() * (1 + 0.5 * Player.ultimatumLvl);
+		return this.prod * (System.Math.Sqrt(this.owned)*0.15+1) * (1 + (Controller.upgrades[C.U.Prod].effect + Controller.artifacts[C.A.Prod].effect)/100) * System.Math.Pow(C.AUTOPRODUPGRADE, this.upgrades) * AbilityMenu.getProdBoost() * (1 + 0.5 * Player.ultimatumLvl);
 	}
 
 	public double getProdThisTime()
@@ -324,7 +323,7 @@ public class Building
 		double prev = this.cd;
 		// Each upgrade lengthens the cycle by 50% of the base, which offsets the production
 		// doubling.
-		this.cd = this.origCD *  (1f + 0.5f * (float)this.upgrades)/(1 + (Controller.upgrades[C.U.Speed].effect + Controller.artifacts[C.A.Speed].effect)/100) / AbilityMenu.getSpeedBoost();
+		this.cd = this.origCD *  (1f + 0.5f * this.upgrades)/(1 + (Controller.upgrades[C.U.Speed].effect + Controller.artifacts[C.A.Speed].effect)/100) / AbilityMenu.getSpeedBoost();
 		if (this.isRapid) {
 			this.cd = this.cd / (2 + (Controller.upgrades[C.U.TimeCritProd].effect + Controller.artifacts[C.A.TimeCritProd].effect)/100d);
 		}
@@ -399,7 +398,7 @@ public class Building
 		}
 		// Fills the level bar between the previous and next upgrade-point goals, 250 units wide at
 		// full.
-		this.GO.transform.Find("LvlSlider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2((float)(this.owned - Controller.findExistingGoal(this.owned)) / (float)(Controller.findNextGoal(this.owned) - Controller.findExistingGoal(this.owned)) * C.LVLSLIDERW, C.LVLSLIDERH);
+		this.GO.transform.Find("LvlSlider").transform.Find("Foreground").GetComponent<RectTransform>().sizeDelta = new Vector2((float)(this.owned - Controller.findExistingGoal(this.owned)) / (Controller.findNextGoal(this.owned) - Controller.findExistingGoal(this.owned)) * C.LVLSLIDERW, C.LVLSLIDERH);
 		if(this.isMighty){
 			this.fillAreaImage.color = Constants.C.myBlue;
 			this.prodGO.GetComponent<Text>().color = new Color(0f, 1f, 0f);

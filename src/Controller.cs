@@ -112,16 +112,16 @@ public class Controller : MonoBehaviour {
 
     public void initObjects(){
         for (int i = 0; i < Constants.C.BUILDINGS; i++) {
-            buildings [i].GO = (GameObject)Instantiate (buildingPrefab);
+            buildings [i].GO = Instantiate (buildingPrefab);
             buildings [i].build (i);
         }
         MenuControl.s.buildingsPanel.GetComponentInChildren<ScrollRect> ().verticalNormalizedPosition = 1f;
         for (int i = 0; i < Constants.C.UPGRADES; i++) {
-            upgrades [i].GO = (GameObject)Instantiate (upgradePrefab);
+            upgrades [i].GO = Instantiate (upgradePrefab);
             upgrades [i].build (i);
         }
         for (int i = 0; i < Constants.C.ARTIFACTS; i++) {
-            artifacts [i].GO = (GameObject)Instantiate (artifactPrefab);
+            artifacts [i].GO = Instantiate (artifactPrefab);
             artifacts [i].build (i);
         }
     }

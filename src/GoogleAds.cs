@@ -42,8 +42,7 @@ public class GoogleAds : MonoBehaviour {
     }
 
     public void RequestRewardBasedVideo() {
-        string adUnitId = "unused";
-        adUnitId = "YOUR_AD_UNIT_ID";
+        string adUnitId = "YOUR_AD_UNIT_ID";
         rewardBasedVideo.LoadAd(CreateAdRequest(), adUnitId);
     }
 

@@ -172,8 +172,7 @@ public class OfferPanel : MonoBehaviour
         }
         else if (PlayAd.offer == C.Offer.LoadConf)
         {
-            var b = GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated();
-            if (b)
+            if (GooglePlayGames.PlayGamesPlatform.Instance.IsAuthenticated())
             {
                 StartCoroutine(Database.s.Load());
             }

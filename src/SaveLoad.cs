@@ -103,8 +103,7 @@ public class SaveLoad : MonoBehaviour
         // A null resolver keeps the reader from fetching external DTDs or entities referenced by
         // the save data.
         var reader = XmlReader.Create(ms, new XmlReaderSettings { XmlResolver = null });
-        var obj = (T)serializer.Deserialize(reader);
-        return obj;
+        return (T)serializer.Deserialize(reader);
     }
 
     /// <summary>

@@ -109,7 +109,7 @@ public class UltimatumPanel : MonoBehaviour {
 		// This is the same sum that AscendBt grants.
 		knowledge.text = "with " + getArtifactSum () + " Divine Knowledge";
 
-		((Button)ascendBt).interactable = true;
+		ascendBt.interactable = true;
 	} //void DecideBt()
 
 	public void CloseBt(){
