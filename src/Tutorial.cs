@@ -83,7 +83,7 @@ public class Tutorial : MonoBehaviour {
 		this.Highlight ("TapBuilding", false);
 
 		// This must come after Highlight, because Highlight(..., false) deactivates invisBt and
-		// BlockElement turns it back on over Edit. Lines 220 and 252 follow the same order.
+		// BlockElement turns it back on over Edit. InvisBt's steps 6 and 12 follow the same order.
 		this.BlockElement ("Edit", true);
 
 		// Text moves are relative and add up. SwitchToUpgrades moves it back by the same 200, and
