@@ -200,9 +200,9 @@ public class Building
 		// Button state is refreshed only every fifth timer value, because calcCost may loop for
 		// Max buying.
 		if(Controller.timer % 5 == 0){
-			double cost2 = this.calcCost();
-			this.cost.transform.GetComponentInChildren<Text>().text = Converter.Convert(cost2);
-			if(Player.matter >= cost2)
+			double totalCost = this.calcCost();
+			this.cost.transform.GetComponentInChildren<Text>().text = Converter.Convert(totalCost);
+			if(Player.matter >= totalCost)
 				this.GO.GetComponentInChildren<Button>().interactable = true;
 			else
 				this.GO.GetComponentInChildren<Button>().interactable = false;

@@ -144,27 +144,27 @@ public class Controller : MonoBehaviour {
         Music.s.PlayDarkMatter ();
     }
     
-    public static bool checkUpgradePoint(int x){
-        if (Constants.C.upgradePointList.Contains (x))
+    public static bool checkUpgradePoint(int owned){
+        if (Constants.C.upgradePointList.Contains (owned))
             return true;
         return false;
     }
     
     public static int findNextGoal(int owned){
-        int z = 0;
+        int goal = 0;
         int i = 0;
-        while (z <= owned) {
-            z = Constants.C.upgradePointList [i];
+        while (goal <= owned) {
+            goal = Constants.C.upgradePointList [i];
             i++;
         }
-        return z;
+        return goal;
     }
     
     public static int findExistingGoal(int owned){
-        int z = 0;
+        int goal = 0;
         int i = 0;
-        while (z <= owned) {
-            z = Constants.C.upgradePointList [i];
+        while (goal <= owned) {
+            goal = Constants.C.upgradePointList [i];
             i++;
         }
         if (i == 1)

@@ -57,9 +57,9 @@ public class Database : MonoBehaviour {
 
     Color32[] RotateMatrix(Color32[] matrix, int width, int height) {
 		Color32[] ret = new Color32[width * height];
-        for(int it = 0; it < height; it++) {
-            for (int jt = 0; jt < width; jt++) {
-            	ret[(width - jt - 1) * height + it] = matrix[jt + it * width];
+        for(int row = 0; row < height; row++) {
+            for (int col = 0; col < width; col++) {
+            	ret[(width - col - 1) * height + row] = matrix[col + row * width];
             }
         }
         return ret;

@@ -105,10 +105,10 @@ public class IdleReward : MonoBehaviour {
     {
         animator.SetBool("active", false);
         // The 0.5 base means half the time away, plus artifact 4 percent.
-        float boostMinutes = (float)(Constants.C.IDLEEFFECTIVITY + Controller.artifacts[Constants.C.A.Idle].effect / 100);
+        float idleEffectivity = (float)(Constants.C.IDLEEFFECTIVITY + Controller.artifacts[Constants.C.A.Idle].effect / 100);
         // Time away is capped at (8 + artifact 11) hours; 8 gives 28800 s.
         away = System.Math.Min(away, (8 + (int)(Controller.artifacts[Constants.C.A.Eternity].effect)) * 60*60);
-        warpTime = away * boostMinutes;
+        warpTime = away * idleEffectivity;
         SetWarpValues();
         // warpedTime resets after SetWarpValues; the FixedUpdate loop starts once warpTime > 0.
         warpedTime = 0;

@@ -154,19 +154,19 @@ public class IngameMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Blends normal and boosted production by offlineperc. Example: offlineperc 0.2, offlinePower
+    /// Blends normal and mighty production by mightyChance. Example: mightyChance 0.2, mightyPower
     /// 2.5, raw 100/s gives 0.8*100 + 0.2*250 = 130/s.
     /// </summary>
     public static void UpdateTotalPerSec()
     {
         double tempTotalPerSec = 0;
-        double offlineperc = (Controller.upgrades[C.U.ColCrit].effect + Controller.artifacts[C.A.ColCrit].effect) / 100;
-        double offlinePower = 2 + (Controller.upgrades[C.U.ColCritProd].effect + Controller.artifacts[C.A.ColCritProd].effect) / 100;
+        double mightyChance = (Controller.upgrades[C.U.ColCrit].effect + Controller.artifacts[C.A.ColCrit].effect) / 100;
+        double mightyPower = 2 + (Controller.upgrades[C.U.ColCritProd].effect + Controller.artifacts[C.A.ColCritProd].effect) / 100;
         // Each building adds production * owned / cooldown.
         for (int i = 0; i < C.BUILDINGS; i++)
             tempTotalPerSec += Controller.buildings[i].getProd() * Controller.buildings[i].owned / Controller.buildings[i].cd;
 
-        totalPerSec = (1 - offlineperc) * tempTotalPerSec + offlineperc * tempTotalPerSec * offlinePower;
+        totalPerSec = (1 - mightyChance) * tempTotalPerSec + mightyChance * tempTotalPerSec * mightyPower;
     }
 
     /// <summary>
@@ -193,12 +193,12 @@ public class IngameMenu : MonoBehaviour
         // particle.
         float x = (UnityEngine.Random.value - 0.5f) * C.XRANGE;
         float y = (UnityEngine.Random.value - 0.5f) * C.YRANGE;
-        float z = C.YPOS + y;
+        float screenY = C.YPOS + y;
         // Automatic taps skip particles so auto-tapping spawns none.
         if (!auto && HomeMenu.effectsOn)
         {
             GameObject particle = Instantiate(particlePrefab);
-            particle.transform.position = new Vector3(x, z, 30);
+            particle.transform.position = new Vector3(x, screenY, 30);
             if (!tapMinimized)
                 particle.transform.Translate(new Vector3(0, -350, 0));
             Destroy(particle, 1);
@@ -212,7 +212,7 @@ public class IngameMenu : MonoBehaviour
             tapBuilding.transform.Find("Slider").FindChild("Foreground").GetComponent<Image>().color = C.myBlue;
             if (MenuControl.s.curState == C.MenuStates.Buildings || MenuControl.s.curState == C.MenuStates.Upgrades)
             {
-                FloatTxt.s.Init(val, x, z, C.myOrange, 0.5f, 64);
+                FloatTxt.s.Init(val, x, screenY, C.myOrange, 0.5f, 64);
             }
         }
         else
@@ -220,7 +220,7 @@ public class IngameMenu : MonoBehaviour
             tapBuilding.transform.Find("Slider").FindChild("Foreground").GetComponent<Image>().color = C.myOrange;
             if (MenuControl.s.curState == C.MenuStates.Buildings || MenuControl.s.curState == C.MenuStates.Upgrades)
             {
-                FloatTxt.s.Init(val, x, z, C.myOrange, 1, 42);
+                FloatTxt.s.Init(val, x, screenY, C.myOrange, 1, 42);
             }
         }
 

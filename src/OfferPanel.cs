@@ -56,15 +56,15 @@ public class OfferPanel : MonoBehaviour
         {
             // Salvage refunds a quarter of the price of the most recently bought artifact; with 3
             // owned, the price at index 2 is used, e.g. 400 gives 100.
-            string f = Converter.Convert(PrestigeMenu.GetArtifactPrice(PrestigeMenu.ownedArtifacts - 1) * 0.25);
-            setOfferPanelTxts("Do you want to salvage this artifact to get " + f + " <sprite=3> back?", "Yes", "No");
+            string refund = Converter.Convert(PrestigeMenu.GetArtifactPrice(PrestigeMenu.ownedArtifacts - 1) * 0.25);
+            setOfferPanelTxts("Do you want to salvage this artifact to get " + refund + " <sprite=3> back?", "Yes", "No");
         }
         else if (offer == C.Offer.SellConf)
         {
             // The paid salvage adds another three quarters, so both together refund the full
             // price, e.g. 300 more on a price of 400.
-            string f = Converter.Convert(PrestigeMenu.GetArtifactPrice(PrestigeMenu.ownedArtifacts - 1) * 0.75);
-            setOfferPanelTxts("Do you want to spend 100 <sprite=4> to get " + f + " additional <sprite=3> back?", "Yes", "No");
+            string refund = Converter.Convert(PrestigeMenu.GetArtifactPrice(PrestigeMenu.ownedArtifacts - 1) * 0.75);
+            setOfferPanelTxts("Do you want to spend 100 <sprite=4> to get " + refund + " additional <sprite=3> back?", "Yes", "No");
         }
         else if (offer == C.Offer.LoadConf)
         {

@@ -30,7 +30,7 @@ public class PrestigeMenu : MonoBehaviour
 
     private void Start()
     {
-        StartCoroutine(TenUpdates());
+        StartCoroutine(RefreshWhileShown());
         CheckUpgradable();
         if(ownedArtifacts < ARTIFACTS)
         {
@@ -39,7 +39,7 @@ public class PrestigeMenu : MonoBehaviour
         }
     }
 
-    IEnumerator TenUpdates()
+    IEnumerator RefreshWhileShown()
     {
         while (true)
         {
@@ -77,21 +77,21 @@ public class PrestigeMenu : MonoBehaviour
     /// </summary>
     public static void prestige(bool doubled)
     {
-        double tmp = theoGet;
+        double gained = theoGet;
         // This term is added on top of the multiplied amount; it is 0 while the artifact effect is 0.
-        double extraFromArtifact = tmp * Controller.artifacts[A.Anti].effect / 100;
+        double extraFromArtifact = gained * Controller.artifacts[A.Anti].effect / 100;
         if (doubled)
         {
-            tmp *= 2 + Player.doubleAntimatter;
+            gained *= 2 + Player.doubleAntimatter;
         }
         else
         {
-            tmp *= Player.doubleAntimatter + 1;
+            gained *= Player.doubleAntimatter + 1;
         }
 
-        tmp += extraFromArtifact;
+        gained += extraFromArtifact;
 
-        Controller.ChangeAntimatter(tmp);
+        Controller.ChangeAntimatter(gained);
         // Set before resetGame so the value is included in the save that follows.
         IdleReward.away = (int)Controller.artifacts[A.Chrono].effect * 60;
         resetGame();

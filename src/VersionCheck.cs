@@ -18,16 +18,14 @@ public class VersionCheck : MonoBehaviour{
 		if (!string.IsNullOrEmpty (www.error)) {
 			Mail.mail ("DB Error", www.error);
 		} else {
-			string minVer = www.text;
-
-			string[] grid = minVer.Split (char.Parse ("."));
+			string[] minVer = www.text.Split (char.Parse ("."));
 
 			string[] thisVer = Application.version.Split (char.Parse ("."));
 
 			// The first dot-separated part is compared, then the second when the first is equal:
 			// 1.4.0 against a minimum of 1.5.2 compares 4 < 5, and 2.0.0 against 1.5.0 is current.
-			if (int.Parse (thisVer [0]) < int.Parse (grid [0])
-				|| int.Parse (thisVer [0]) == int.Parse (grid [0]) && int.Parse (thisVer [1]) < int.Parse (grid [1])) {
+			if (int.Parse (thisVer [0]) < int.Parse (minVer [0])
+				|| int.Parse (thisVer [0]) == int.Parse (minVer [0]) && int.Parse (thisVer [1]) < int.Parse (minVer [1])) {
 				outdated = true;
 				appVer = thisVer [1];
 			}
