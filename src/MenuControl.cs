@@ -73,7 +73,7 @@ public class MenuControl : MonoBehaviour
     {
         // Local y of the bottom bar on screens that show it; Options, Update and Promo keep it
         // offscreen.
-        float vec = -960;
+        float bottomBarY = -960;
         // Set before moving screens so Update and FixedUpdate see the new state.
         curState = newState;
         translateMenuOffscreen();
@@ -83,12 +83,12 @@ public class MenuControl : MonoBehaviour
                 ingameMenu.transform.localPosition = new Vector3(0, 0, 0);
                 // Keeps the panel's y, so only its horizontal offset is reset.
                 buildingsPanel.transform.localPosition = new Vector2(0, buildingsPanel.transform.localPosition.y);
-                bottomPanel.transform.localPosition = new Vector3(0, vec, 0);
+                bottomPanel.transform.localPosition = new Vector3(0, bottomBarY, 0);
                 break;
             case C.MenuStates.Upgrades:
                 ingameMenu.transform.localPosition = new Vector3(0, 0, 0);
                 upgradesPanel.transform.localPosition = new Vector2(0, upgradesPanel.transform.localPosition.y);
-                bottomPanel.transform.localPosition = new Vector3(0, vec, 0);
+                bottomPanel.transform.localPosition = new Vector3(0, bottomBarY, 0);
                 break;
 
             case C.MenuStates.Options:
@@ -96,15 +96,15 @@ public class MenuControl : MonoBehaviour
                 break;
             case C.MenuStates.Prestige:
                 prestigeMenu.transform.localPosition = new Vector3(0, 0, 0);
-                bottomPanel.transform.localPosition = new Vector3(0, vec, 0);
+                bottomPanel.transform.localPosition = new Vector3(0, bottomBarY, 0);
                 break;
             case C.MenuStates.Shop:
                 shopMenu.transform.localPosition = new Vector3(0, 0, 0);
-                bottomPanel.transform.localPosition = new Vector3(0, vec, 0);
+                bottomPanel.transform.localPosition = new Vector3(0, bottomBarY, 0);
                 break;
             case C.MenuStates.Abilities:
                 abilityMenu.transform.localPosition = new Vector3(0, 0, 0);
-                bottomPanel.transform.localPosition = new Vector3(0, vec, 0);
+                bottomPanel.transform.localPosition = new Vector3(0, bottomBarY, 0);
                 break;
             case C.MenuStates.Update:
                 updateMenu.transform.localPosition = new Vector3(0, 0, 0);
